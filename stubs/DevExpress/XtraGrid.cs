@@ -42,6 +42,7 @@ namespace DevExpress.XtraGrid
             Size = new Size(400, 200);
             Controls.Add(Grid);
             Grid.CellFormatting += (s, e) => View?.OnCellFormatting(e);
+            Grid.CellPainting += (s, e) => PaintStrikeOut(e);
             Grid.CellClick += (s, e) => View?.OnCellClick(e);
             Grid.CellValueChanged += (s, e) => View?.OnCellValueChanged(e);
             Grid.SelectionChanged += (s, e) => View?.OnGridSelectionChanged();
@@ -49,6 +50,17 @@ namespace DevExpress.XtraGrid
             Grid.KeyDown += (s, e) => OnKeyDown(e); Grid.KeyUp += (s, e) => OnKeyUp(e); Grid.KeyPress += (s, e) => OnKeyPress(e);
             Grid.Click += (s, e) => OnClick(e); Grid.DoubleClick += (s, e) => OnDoubleClick(e);
             Grid.MouseDown += (s, e) => OnMouseDown(e); Grid.MouseUp += (s, e) => OnMouseUp(e);
+        }
+
+        /// <summary>Mono's DataGridView ignores a strike-out font, so the line is drawn over the cell.</summary>
+        private static void PaintStrikeOut(DataGridViewCellPaintingEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.CellStyle.Font == null || !e.CellStyle.Font.Strikeout) return;
+            e.Paint(e.ClipBounds, DataGridViewPaintParts.All);
+            var r = e.CellBounds;
+            using (var pen = new Pen(e.CellStyle.ForeColor))
+                e.Graphics.DrawLine(pen, r.Left + 2, r.Top + r.Height / 2, r.Right - 2, r.Top + r.Height / 2);
+            e.Handled = true;
         }
 
         public GridControlViewCollection ViewCollection { get; } = new GridControlViewCollection();
