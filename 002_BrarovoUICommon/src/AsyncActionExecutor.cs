@@ -150,8 +150,8 @@ namespace Brarovo.UI.Common
             {
                 if (exception != null) // проверка исключения перед запуском и ожиданием завершения
                     throw exception;
-                // Completed не может быть выставлен до BlockEvents и ShowDialog, т.к. здесь уже проверяется exception != null
-                if (completed)
+                // Quick work may already be completed here; only a disposed dialog means a second run.
+                if (messageBox.IsDisposed)
                     throw new BrarovoException(Resources.AsyncCallHelperShowDialogReuseError);
                 // The inner finally guarantees input is unblocked even if pumping messages throws.
                 try
@@ -201,8 +201,7 @@ namespace Brarovo.UI.Common
                     throw exception;
 
                 // Not completed here means the dialog closed without Callback having run, that is,
-                // the user cancelled. Setting completed makes any later call on this instance fail
-                // the reuse check.
+                // the user cancelled.
                 if (!completed && exception == null) // if operation was cancelled
                 {
                     completed = true;

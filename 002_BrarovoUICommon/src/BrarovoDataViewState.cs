@@ -1,0 +1,9 @@
+// Which view a BrarovoDataViewControl shows.
+namespace Brarovo.UI.Common
+{
+    public enum BrarovoDataViewState
+    {
+        TreeList,
+        GridView
+    }
+}

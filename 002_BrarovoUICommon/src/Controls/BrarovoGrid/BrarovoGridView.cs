@@ -1,0 +1,20 @@
+// The grid view of the project's grids: typed row access and clipboard switches.
+using DevExpress.XtraGrid.Views.Grid;
+
+namespace Brarovo.UI.Common.Controls.BrarovoGrid
+{
+    public class BrarovoGridView : GridView
+    {
+        public bool AllowCopy { get; set; }
+        public bool AllowCut { get; set; }
+        public bool AllowPaste { get; set; }
+
+        /// <summary>
+        /// The record of the row when it is a T, else default.
+        /// </summary>
+        public T GetRow<T>(int rowHandle)
+        {
+            return GetRow(rowHandle) is T row ? row : default(T);
+        }
+    }
+}

@@ -1,0 +1,60 @@
+// The wait dialog shown while an asynchronous operation runs (AsyncActionExecutor).
+using System.Drawing;
+using System.Windows.Forms;
+using Brarovo.GuiCommon.Properties;
+
+namespace Brarovo.UI.Common
+{
+    /// <summary>
+    /// Shows InfoText and, when CancelEnabled, a Cancel button that closes it with DialogResult.Cancel.
+    /// A close by the user in any other way (Alt+F4, the X) gives DialogResult.Retry.
+    /// </summary>
+    public class DialogInfo : Form
+    {
+        private readonly Label labelInfo = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter };
+        private readonly Button buttonCancel = new Button { Dock = DockStyle.Bottom, Text = Resources.DialogInfoCancel, Visible = false };
+        private bool cancelEnabled;
+        private bool cancelClicked;
+
+        public DialogInfo()
+        {
+            Text = Resources.DialogInfoCaption;
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            MinimizeBox = MaximizeBox = ShowInTaskbar = false;
+            ClientSize = new Size(320, 100);
+            buttonCancel.Click += (sender, e) =>
+            {
+                cancelClicked = true;
+                DialogResult = DialogResult.Cancel;
+            };
+            Controls.Add(labelInfo);
+            Controls.Add(buttonCancel);
+        }
+
+        /// <summary>
+        /// The text shown.
+        /// </summary>
+        public string InfoText
+        {
+            get { return labelInfo.Text; }
+            set { labelInfo.Text = value; }
+        }
+
+        /// <summary>
+        /// Whether the Cancel button is shown.
+        /// </summary>
+        public bool CancelEnabled
+        {
+            get { return cancelEnabled; }
+            set { cancelEnabled = value; buttonCancel.Visible = value; }
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (DialogResult != DialogResult.OK && !cancelClicked)
+                DialogResult = DialogResult.Retry;
+            base.OnFormClosing(e);
+        }
+    }
+}

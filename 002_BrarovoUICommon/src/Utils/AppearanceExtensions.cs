@@ -1,0 +1,30 @@
+// Strike-out of the font of a drawn tree node or grid cell (deleted objects).
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraGrid.Views.Grid;
+
+namespace Brarovo.UI.Common.Utils
+{
+    public static class AppearanceExtensions
+    {
+        /// <summary>
+        /// Strikes the appearance's font out when the condition holds.
+        /// </summary>
+        public static void StrikeOutIf(this AppearanceObject appearance, bool condition)
+        {
+            if (!condition) return;
+            var font = appearance.Font ?? Control.DefaultFont;
+            appearance.Font = new Font(font, font.Style | FontStyle.Strikeout);
+            appearance.Options.UseFont = true;
+        }
+
+        /// <summary>
+        /// Strikes the cell's font out when the condition holds.
+        /// </summary>
+        public static void StrikeOutIf(this RowCellStyleEventArgs e, bool condition)
+        {
+            e.Appearance.StrikeOutIf(condition);
+        }
+    }
+}
