@@ -1,5 +1,4 @@
-// The main window's pricing commands: new prices by delivery data, by a CSV invoice, by markup and
-// threshold, and the product costs.
+// The main window's pricing commands: new prices by delivery data, by a CSV invoice, by markup; product costs.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -32,7 +31,6 @@ namespace Brarovo.UI
                 ShowNewPrices(new FillByDeliveryData(date.Value));
         }
 
-        /// <summary>The invoice's prices by product (the last row of a product counts) raised by the products' markups.</summary>
         private void FillPricesByCsvInvoice()
         {
             string fileName;
@@ -68,7 +66,6 @@ namespace Brarovo.UI
             }
         }
 
-        /// <summary>New prices of all the products' sizes at the departments the user picks.</summary>
         private void CalculatePricesByMarkup()
         {
             PricingOptionsDialogModel options;

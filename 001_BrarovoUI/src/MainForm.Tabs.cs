@@ -1,4 +1,4 @@
-// The main window's commands that open the incoming invoices tab and the profit and loss tab.
+// The main window's commands that open the incoming invoices and profit and loss tabs.
 using System.Windows.Forms;
 using Brarovo.UI.Properties;
 

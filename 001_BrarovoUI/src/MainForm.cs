@@ -1,7 +1,4 @@
-/*
- * The main window: a menu of the program's commands over an area of tabs. The tab and pricing
- * commands come from the other parts of this partial class (MainForm.Tabs.cs, MainForm.Pricing.cs).
- */
+// The main window: a menu of the program's commands (some in MainForm.Tabs.cs, MainForm.Pricing.cs) over tabs.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -22,9 +19,6 @@ using Brarovo.UI.ReportUtils;
 
 namespace Brarovo.UI
 {
-    /// <summary>
-    /// Главное окно программы.
-    /// </summary>
     public partial class MainForm : XtraForm
     {
         /// <summary>Hosts the tabs and owns the messages of the price tag commands.</summary>
@@ -58,15 +52,9 @@ namespace Brarovo.UI
             MainMenuStrip = menuStrip;
         }
 
-        /// <summary>Adds the commands that open tabs to the menu.</summary>
         partial void AddTabCommands(ToolStripMenuItem menu);
-
-        /// <summary>Adds the pricing commands to the menu.</summary>
         partial void AddPricingCommands(ToolStripMenuItem menu);
 
-        /// <summary>
-        /// Opens the tab in a new page and fills its control with data.
-        /// </summary>
         public void OpenTab(BaseTabPage tab)
         {
             var control = tab.CreateControl();
@@ -78,9 +66,6 @@ namespace Brarovo.UI
             tab.LoadData(control);
         }
 
-        /// <summary>
-        /// Shows the rows (each by its ToString()) in a modal list window.
-        /// </summary>
         internal void ShowResults(string caption, IEnumerable<object> rows)
         {
             using (var form = new XtraForm { Text = caption, ClientSize = new Size(500, 400), StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = false, MinimizeBox = false })
@@ -95,10 +80,7 @@ namespace Brarovo.UI
             }
         }
 
-        /// <summary>
-        /// Lets the user check departments; gives the checked ones (as EntityManager holds them),
-        /// an empty list on Cancel.
-        /// </summary>
+        /// <summary>The departments the user checks (EntityManager's, not the dialog's copies); none on Cancel.</summary>
         internal IList<DepartmentEntity> PickDepartments(string prompt, bool multiCheck = true)
         {
             using (var dialog = new CheckedCorporationDialog())
@@ -110,7 +92,6 @@ namespace Brarovo.UI
                 {
                     return new List<DepartmentEntity>();
                 }
-                // The dialog checks copies of the entities.
                 return dialog.CheckedEntities.Select(entity => EntityManager.INSTANCE.Get(entity.Id)).OfType<DepartmentEntity>().ToList();
             }
         }
@@ -123,9 +104,7 @@ namespace Brarovo.UI
             }
         }
 
-        /// <summary>
-        /// Price tags of the dishes on today's menu of a department the user picks.
-        /// </summary>
+        /// <summary>Price tags of today's menu of a department the user picks.</summary>
         private void PrintMenuReportPriceTags()
         {
             var department = PickDepartments(Resources.MainFormPickDepartment, false).FirstOrDefault();
@@ -141,9 +120,7 @@ namespace Brarovo.UI
             PriceTagsHelper.PrintPriceTags(tabHost, date, records, department);
         }
 
-        /// <summary>
-        /// Price tags of the latest menu changes document for the departments the user picks.
-        /// </summary>
+        /// <summary>Price tags of the latest menu changes document for the departments the user picks.</summary>
         private void PrintMenuChangesPriceTags()
         {
             var document = ServiceClientFactory.DocumentService.GetMenuChangesDocuments().CallSync()

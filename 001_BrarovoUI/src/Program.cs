@@ -1,7 +1,4 @@
-/*
- * The program's start: it starts the server on its data file, loads the server's entities into
- * EntityManager and runs the main window.
- */
+// The program's start: the server on its data file, its entities in EntityManager, the main window.
 using System;
 using System.Windows.Forms;
 using Brarovo.Data;
@@ -21,10 +18,7 @@ namespace Brarovo.UI
             Application.Run(new MainForm());
         }
 
-        /// <summary>
-        /// Starts the server on the data file (its own one when null), points the client at it and
-        /// loads its entities.
-        /// </summary>
+        /// <summary>Starts the server on the data file (its own one when null) and connects the client.</summary>
         public static StubServer ConnectToServer(string dataFile)
         {
             var server = new StubServer(dataFile);

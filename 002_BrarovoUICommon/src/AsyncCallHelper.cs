@@ -6,24 +6,17 @@ using Brarovo.Framework.Common.Helpers;
 
 namespace Brarovo.UI.Common
 {
-    /// <summary>
-    /// Calls the server without freezing the UI; Value gives the answer after a successful Call.
-    /// </summary>
     public class AsyncCallHelper<T>
     {
         private readonly AsyncResult<T> result = new AsyncResult<T>();
 
-        /// <summary>
-        /// The answer of the last successful call.
-        /// </summary>
+        /// <summary>The answer of the last successful call.</summary>
         public T Value
         {
             get { return result.Value; }
         }
 
-        /// <summary>
-        /// Runs the call; false when it failed on the server or the user cancelled it.
-        /// </summary>
+        /// <summary>Runs the call; false when it failed on the server or the user cancelled it.</summary>
         [ResultNotIgnored]
         public bool Call(ServiceCall<T> call)
         {

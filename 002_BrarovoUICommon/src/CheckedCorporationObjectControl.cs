@@ -1,4 +1,5 @@
-// CorporationObjectsControl with check boxes: the user checks objects of the company's structure.
+// CorporationObjectsControl with check boxes: loads itself when first shown; only AvailableTypes can be
+// checked, one at a time unless MultiCheck.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,10 +9,6 @@ using Brarovo.UI.Common.Controls.Tree;
 
 namespace Brarovo.UI.Common
 {
-    /// <summary>
-    /// Checkable tree of the company's structure; loads itself the first time it is shown. Only objects
-    /// of AvailableTypes can be checked, and only one at a time unless MultiCheck.
-    /// </summary>
     public class CheckedCorporationObjectControl : CorporationObjectsControl
     {
         private bool loaded;
@@ -22,27 +19,16 @@ namespace Brarovo.UI.Common
             TreeList.AfterCheckNode += TreeList_AfterCheckNode;
         }
 
-        /// <summary>
-        /// Allows checking several objects.
-        /// </summary>
         public bool MultiCheck { get; set; }
 
-        /// <summary>
-        /// Raised when the set of checked objects changes.
-        /// </summary>
         public event Action SelectionSetChanged;
 
-        /// <summary>
-        /// The records of the checked objects.
-        /// </summary>
         public IEnumerable<CorporationControlRecord> CheckedItems
         {
             get { return TreeList.GetNodesByCheckState(CheckState.Checked).Select(ExtractCorporationControlRecordFrom).ToList(); }
         }
 
-        /// <summary>
-        /// Shows the names only.
-        /// </summary>
+        /// <summary>Shows the names only.</summary>
         public void HideInfoColumns()
         {
             foreach (var column in TreeList.Columns.Where(column => column.FieldName != ColumnName.FieldName))

@@ -1,4 +1,4 @@
-// A row of CorporationObjectsControl: an object of the company's structure with the values of its columns.
+// A row of CorporationObjectsControl: an object of the company's structure (a copy); editable columns write into it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,9 +8,6 @@ using Brarovo.GuiCommon.Properties;
 
 namespace Brarovo.UI.Common
 {
-    /// <summary>
-    /// Wraps an object of the company's structure (a copy); the editable columns write into it.
-    /// </summary>
     public class CorporationControlRecord
     {
         public CorporationControlRecord(PersistedEntity entity)
@@ -25,9 +22,7 @@ namespace Brarovo.UI.Common
             get { return Entity.Id; }
         }
 
-        /// <summary>
-        /// The id of the parent in the company's structure, or Guid.Empty at the top.
-        /// </summary>
+        /// <summary>Guid.Empty at the top.</summary>
         public Guid ParentId
         {
             get
@@ -53,9 +48,7 @@ namespace Brarovo.UI.Common
             set { if (Entity is CorporatedEntity corporated) corporated.Description = value; }
         }
 
-        /// <summary>
-        /// The department's code.
-        /// </summary>
+        /// <summary>The department's code.</summary>
         public string DepartmentId
         {
             get { return Department?.Code; }
@@ -68,17 +61,12 @@ namespace Brarovo.UI.Common
             set { if (Department != null) Department.Address = value; }
         }
 
-        /// <summary>
-        /// The name of the legal person above the department.
-        /// </summary>
         public string JurPerson
         {
             get { return Department?.JurPerson?.NameLocal; }
         }
 
-        /// <summary>
-        /// The names of the stores under this object, as of the last Update.
-        /// </summary>
+        /// <summary>The names of the stores under this object, as of the last Update.</summary>
         public string Stores { get; private set; }
 
         public string Category1 { get { return Department?.Category1; } set { if (Department != null) Department.Category1 = value; } }
@@ -92,9 +80,6 @@ namespace Brarovo.UI.Common
             get { return Entity as DepartmentEntity; }
         }
 
-        /// <summary>
-        /// Recomputes Stores from the records of the stores whose parent is this object.
-        /// </summary>
         public void Update(IEnumerable<CorporationControlRecord> allRecords)
         {
             Stores = string.Join(", ", allRecords.Where(record => record.Entity is Store && record.ParentId == Id)

@@ -1,14 +1,11 @@
-// The wait dialog shown while an asynchronous operation runs (AsyncActionExecutor).
+// The wait dialog of AsyncActionExecutor: InfoText and, when CancelEnabled, a Cancel button (DialogResult.Cancel);
+// a close by the user in any other way gives DialogResult.Retry.
 using System.Drawing;
 using System.Windows.Forms;
 using Brarovo.GuiCommon.Properties;
 
 namespace Brarovo.UI.Common
 {
-    /// <summary>
-    /// Shows InfoText and, when CancelEnabled, a Cancel button that closes it with DialogResult.Cancel.
-    /// A close by the user in any other way (Alt+F4, the X) gives DialogResult.Retry.
-    /// </summary>
     public class DialogInfo : Form
     {
         private readonly Label labelInfo = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter };
@@ -32,18 +29,12 @@ namespace Brarovo.UI.Common
             Controls.Add(buttonCancel);
         }
 
-        /// <summary>
-        /// The text shown.
-        /// </summary>
         public string InfoText
         {
             get { return labelInfo.Text; }
             set { labelInfo.Text = value; }
         }
 
-        /// <summary>
-        /// Whether the Cancel button is shown.
-        /// </summary>
         public bool CancelEnabled
         {
             get { return cancelEnabled; }

@@ -6,9 +6,7 @@ namespace Brarovo.UI.Common
 {
     public interface IProductCompletionModelSortOrder
     {
-        /// <summary>
-        /// The rank of each product type: lower ranks are offered first.
-        /// </summary>
+        /// <summary>The rank of each product type: lower ranks are offered first.</summary>
         Dictionary<ProductType, int> SortOrder { get; }
     }
 }

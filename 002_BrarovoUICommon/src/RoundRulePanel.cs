@@ -1,4 +1,4 @@
-// Panel where the user picks how prices are rounded: the mode and the precision.
+// Panel where the user picks how prices are rounded (mode, precision): LoadData reads the controls into RoundRule.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -8,9 +8,6 @@ using Brarovo.UI.Common.Helpers;
 
 namespace Brarovo.UI.Common
 {
-    /// <summary>
-    /// Edits a RoundRule: LoadData reads the controls into RoundRule, ValidateControl checks them first.
-    /// </summary>
     public class RoundRulePanel : UserControl
     {
         internal readonly ComboBox mode = new ComboBox { Name = "mode", DropDownStyle = ComboBoxStyle.DropDownList, FormattingEnabled = true, Location = new Point(110, 3), Width = 180 };
@@ -30,24 +27,15 @@ namespace Brarovo.UI.Common
             LoadData();
         }
 
-        /// <summary>
-        /// The rule last read from the controls.
-        /// </summary>
         public RoundRule RoundRule { get; private set; }
 
-        /// <summary>
-        /// Reads the controls into RoundRule (when the precision is valid).
-        /// </summary>
         public void LoadData()
         {
             if (precision.Value > 0)
                 RoundRule = new RoundRule((RoundMode)mode.SelectedItem, precision.Value);
         }
 
-        /// <summary>
-        /// False, after telling the user, when the precision is not a positive number; otherwise reads
-        /// the controls into RoundRule and gives true.
-        /// </summary>
+        /// <summary>False, after telling the user, when the precision is not positive; else LoadData.</summary>
         public bool ValidateControl()
         {
             if (precision.Value <= 0)

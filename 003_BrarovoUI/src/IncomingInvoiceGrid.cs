@@ -8,9 +8,6 @@ using Brarovo.UI.Properties;
 
 namespace Brarovo.UI
 {
-    /// <summary>
-    /// Shows the incoming invoices of the period the user sets: number, date, department, supplier, sum.
-    /// </summary>
     public class IncomingInvoiceGrid : PeriodGridControl
     {
         public IncomingInvoiceGrid() : base("gridInvoices")
@@ -24,10 +21,7 @@ namespace Brarovo.UI
             grid.Columns["Sum"].DefaultCellStyle.Format = "N2";
         }
 
-        /// <summary>
-        /// Reloads the invoices of the period from the server; with keepCurrent the invoice that was
-        /// current stays current. False, with the error shown, when the server call fails.
-        /// </summary>
+        /// <summary>Reloads the period's invoices, keepCurrent keeping the current one; false (error shown) on failure.</summary>
         public bool RefreshGrid(bool keepCurrent)
         {
             var helper = new AsyncCallHelper<List<IncomingDocument>>();

@@ -10,9 +10,6 @@ using Brarovo.UI.Properties;
 
 namespace Brarovo.UI
 {
-    /// <summary>
-    /// Shows the server's profit and loss figures of the period the user sets, per department and in total.
-    /// </summary>
     public class PandLReport : PeriodGridControl
     {
         public PandLReport() : base("gridReport")
@@ -30,13 +27,11 @@ namespace Brarovo.UI
             grid.Focus();
         }
 
-        /// <summary>Loads the report of the current month up to today; false when the server call fails.</summary>
         public bool SetData()
         {
             return SetData(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1), DateTime.Today);
         }
 
-        /// <summary>Loads the report of the days from..to; false when the server call fails.</summary>
         public bool SetData(DateTime from, DateTime to)
         {
             SetPeriod(from, to);

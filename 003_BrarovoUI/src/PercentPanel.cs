@@ -5,9 +5,6 @@ using Brarovo.UI.Properties;
 
 namespace Brarovo.UI
 {
-    /// <summary>
-    /// A percent box with its label; LoadData takes the entered value into Percent.
-    /// </summary>
     public class PercentPanel : UserControl
     {
         private readonly NumericUpDown numericPercent = new NumericUpDown
@@ -22,7 +19,6 @@ namespace Brarovo.UI
             Size = new Size(200, 28);
         }
 
-        /// <summary>The percent read by the last LoadData.</summary>
         public decimal Percent { get; private set; }
 
         public void LoadData()

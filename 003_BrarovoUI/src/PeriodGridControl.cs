@@ -5,9 +5,6 @@ using Brarovo.UI.Properties;
 
 namespace Brarovo.UI
 {
-    /// <summary>
-    /// A read-only grid of the period the user sets (the current month up to today at first).
-    /// </summary>
     public abstract class PeriodGridControl : UserControl
     {
         private readonly DateTimePicker dateFrom = new DateTimePicker { Name = "dateFrom", Format = DateTimePickerFormat.Short, Width = 110 };
@@ -51,7 +48,6 @@ namespace Brarovo.UI
             dateTo.Value = to;
         }
 
-        /// <summary>Reloads the grid when the user asks for it.</summary>
         protected abstract void RefreshClicked();
     }
 }

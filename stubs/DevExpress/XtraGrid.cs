@@ -1,9 +1,6 @@
-// Stand-in of the DevExpress.XtraGrid part of the DevExpress suite: a GridControl hosting a
-// DataGridView that shows the records of its DataSource as described by its GridView.
+// Stand-in of DevExpress.XtraGrid: a GridControl showing the records of its DataSource in a DataGridView.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -18,24 +15,16 @@ namespace DevExpress.XtraGrid
 {
     public class GridControlNavigator { public string Name { get; set; } }
 
-    public class GridControlViewCollection : Collection<BaseView>
-    {
-        public void AddRange(BaseView[] views) { foreach (var v in views) if (!Contains(v)) Add(v); }
-    }
-
     /// <summary>Shows its MainView (a GridView) in an inner DataGridView, which is Controls[0].</summary>
     public class GridControl : Control, ISupportInitialize
     {
-        public const int InvalidRowHandle = int.MinValue;
         internal readonly DataGridView Grid = new DataGridView
         {
             Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false,
-            AllowUserToResizeRows = false, BackgroundColor = SystemColors.Window,
-            SelectionMode = DataGridViewSelectionMode.FullRowSelect, EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2,
+            BackgroundColor = SystemColors.Window, SelectionMode = DataGridViewSelectionMode.FullRowSelect,
         };
         private object dataSource;
         private BaseView mainView;
-        private int initCount;
 
         public GridControl()
         {
@@ -45,94 +34,64 @@ namespace DevExpress.XtraGrid
             Grid.CellPainting += (s, e) => PaintStrikeOut(e);
             Grid.CellClick += (s, e) => View?.OnCellClick(e);
             Grid.CellValueChanged += (s, e) => View?.OnCellValueChanged(e);
-            Grid.SelectionChanged += (s, e) => View?.OnGridSelectionChanged();
             Grid.DataError += (s, e) => { e.ThrowException = false; e.Cancel = true; };
-            Grid.KeyDown += (s, e) => OnKeyDown(e); Grid.KeyUp += (s, e) => OnKeyUp(e); Grid.KeyPress += (s, e) => OnKeyPress(e);
-            Grid.Click += (s, e) => OnClick(e); Grid.DoubleClick += (s, e) => OnDoubleClick(e);
-            Grid.MouseDown += (s, e) => OnMouseDown(e); Grid.MouseUp += (s, e) => OnMouseUp(e);
         }
 
-        /// <summary>Mono's DataGridView ignores a strike-out font, so the line is drawn over the cell.</summary>
         private static void PaintStrikeOut(DataGridViewCellPaintingEventArgs e)
         {
             if (e.RowIndex < 0 || e.CellStyle.Font == null || !e.CellStyle.Font.Strikeout) return;
             e.Paint(e.ClipBounds, DataGridViewPaintParts.All);
-            var r = e.CellBounds;
-            using (var pen = new Pen(e.CellStyle.ForeColor))
-                e.Graphics.DrawLine(pen, r.Left + 2, r.Top + r.Height / 2, r.Right - 2, r.Top + r.Height / 2);
+            RecordAccess.StrikeOut(e.Graphics, e.CellStyle.ForeColor, e.CellBounds);
             e.Handled = true;
         }
 
-        public GridControlViewCollection ViewCollection { get; } = new GridControlViewCollection();
+        public List<BaseView> ViewCollection { get; } = new List<BaseView>();
         public GridControlNavigator EmbeddedNavigator { get; } = new GridControlNavigator();
 
-        /// <summary>An IList or IEnumerable of records; setting it (re)fills the grid.</summary>
-        [DefaultValue(null)]
-        public virtual object DataSource
-        {
-            get => dataSource;
-            set { dataSource = value; View?.Populate(); }
-        }
+        /// <summary>An IEnumerable of records; setting it (re)fills the grid.</summary>
+        public virtual object DataSource { get => dataSource; set { dataSource = value; View?.Populate(); } }
 
         public BaseView MainView
         {
             get => mainView;
-            set
-            {
-                mainView = value;
-                if (value != null)
-                {
-                    if (value.GridControl != this) value.GridControl = this;
-                    if (!ViewCollection.Contains(value)) ViewCollection.Add(value);
-                }
-                View?.Populate();
-            }
+            set { mainView = value; if (value != null) value.GridControl = this; View?.Populate(); }
         }
 
-        /// <summary>Re-reads the DataSource (e.g. after the bound list was changed).</summary>
+        /// <summary>Re-reads the DataSource after the bound list changed.</summary>
         public void RefreshDataSource() => View?.Populate();
 
         internal GridView View => mainView as GridView;
-        internal bool Initializing => initCount > 0;
 
-        void ISupportInitialize.BeginInit() => initCount++;
-        void ISupportInitialize.EndInit() { if (--initCount <= 0) { initCount = 0; View?.Populate(); } }
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() => View?.Populate();
 
         protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); View?.EnsurePopulated(); }
         protected override void OnVisibleChanged(EventArgs e) { base.OnVisibleChanged(e); if (Visible) View?.EnsurePopulated(); }
-        protected override void OnContextMenuStripChanged(EventArgs e) { base.OnContextMenuStripChanged(e); Grid.ContextMenuStrip = ContextMenuStrip; }
     }
 }
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+    public enum ShowFilterPanelMode { Default, Never }
 
     public abstract class BaseView : Component, ISupportInitialize
     {
-        private GridControl gridControl;
         internal int InitCount;
 
         public string Name { get; set; }
+        public GridControl GridControl { get; set; }
 
-        public GridControl GridControl
-        {
-            get => gridControl;
-            set { gridControl = value; if (value != null && !value.ViewCollection.Contains(this)) value.ViewCollection.Add(this); }
-        }
-
-        /// <summary>Re-reads the data source.</summary>
-        public virtual void RefreshData() { }
-
+        internal abstract void Populate();
         void ISupportInitialize.BeginInit() => InitCount++;
-        void ISupportInitialize.EndInit() { if (--InitCount <= 0) { InitCount = 0; RefreshData(); } }
+        void ISupportInitialize.EndInit() { if (--InitCount <= 0) { InitCount = 0; Populate(); } }
     }
 }
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
+    public enum GridMultiSelectMode { RowSelect, CheckBoxRowSelect }
 
+    // Appearances, menus and most options only style the real grid; they are kept but not used.
     public class GridViewAppearances
     {
         public AppearanceObject FixedLine { get; } = new AppearanceObject();
@@ -143,26 +102,16 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject OddRow { get; } = new AppearanceObject();
         public AppearanceObject SelectedRow { get; } = new AppearanceObject();
         public AppearanceObject VertLine { get; } = new AppearanceObject();
-        public AppearanceObject Row { get; } = new AppearanceObject();
     }
 
-    public class GridOptionsBehavior { public bool ReadOnly { get; set; } public bool Editable { get; set; } = true; }
-
-    // Style-only settings (find panel, menus, appearance switches) are kept but not used.
-    public class GridOptionsFind
-    {
-        public bool AlwaysVisible { get; set; }
-        public int FindDelay { get; set; } = 1000;
-        public bool ShowCloseButton { get; set; } = true;
-        public bool ShowFindButton { get; set; } = true;
-    }
+    public class GridOptionsBehavior { public bool ReadOnly { get; set; } }
 
     public class GridOptionsSelection
     {
         public int CheckBoxSelectorColumnWidth { get; set; }
-        public bool EnableAppearanceFocusedCell { get; set; } = true;
-        public bool EnableAppearanceFocusedRow { get; set; } = true;
-        public bool EnableAppearanceHideSelection { get; set; } = true;
+        public bool EnableAppearanceFocusedCell { get; set; }
+        public bool EnableAppearanceFocusedRow { get; set; }
+        public bool EnableAppearanceHideSelection { get; set; }
         public bool MultiSelect { get; set; }
         public GridMultiSelectMode MultiSelectMode { get; set; }
     }
@@ -171,7 +120,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         public bool ShowColumnHeaders { get; set; } = true;
         public bool ShowIndicator { get; set; } = true;
-        public bool ShowGroupPanel { get; set; } = true;
+        public bool ShowGroupPanel { get; set; }
         public bool EnableAppearanceOddRow { get; set; }
         public bool ColumnAutoWidth { get; set; } = true;
         public DefaultBoolean ShowHorizontalLines { get; set; }
@@ -181,36 +130,16 @@ namespace DevExpress.XtraGrid.Views.Grid
 
     public class GridOptionsMenu
     {
-        public bool EnableColumnMenu { get; set; } = true;
-        public bool EnableFooterMenu { get; set; } = true;
-        public bool EnableGroupPanelMenu { get; set; } = true;
+        public bool EnableColumnMenu { get; set; }
+        public bool EnableFooterMenu { get; set; }
+        public bool EnableGroupPanelMenu { get; set; }
     }
 
     public class RowCellStyleEventArgs : EventArgs
     {
-        public RowCellStyleEventArgs(int rowHandle, GridColumn column, AppearanceObject appearance)
-        { RowHandle = rowHandle; Column = column; Appearance = appearance; }
+        public RowCellStyleEventArgs(int rowHandle, AppearanceObject appearance) { RowHandle = rowHandle; Appearance = appearance; }
         public int RowHandle { get; }
-        public GridColumn Column { get; }
         public AppearanceObject Appearance { get; }
-    }
-
-    public delegate void RowCellStyleEventHandler(object sender, RowCellStyleEventArgs e);
-
-    public class GridColumnCollection : IEnumerable<GridColumn>
-    {
-        private readonly List<GridColumn> list = new List<GridColumn>();
-        private readonly GridView view;
-        internal GridColumnCollection(GridView view) { this.view = view; }
-
-        public int Count => list.Count;
-        public GridColumn this[int index] => list[index];
-        /// <summary>The column with this FieldName, or null.</summary>
-        public GridColumn this[string fieldName] => list.FirstOrDefault(c => c.FieldName == fieldName);
-        public void Add(GridColumn column) { column.View = view; list.Add(column); view.Populate(); }
-        public void AddRange(GridColumn[] columns) { foreach (var c in columns) { c.View = view; list.Add(c); } view.Populate(); }
-        public IEnumerator<GridColumn> GetEnumerator() => list.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     /// <summary>
@@ -223,27 +152,23 @@ namespace DevExpress.XtraGrid.Views.Grid
         private bool populating, formatting;
         private DataGridViewCheckBoxColumn checkColumn;
 
-        public GridView() { Columns = new GridColumnCollection(this); }
+        public GridView() { Columns = new ColumnCollection<GridColumn>(Populate); }
 
-        public GridColumnCollection Columns { get; }
+        public ColumnCollection<GridColumn> Columns { get; }
         public GridViewAppearances Appearance { get; } = new GridViewAppearances();
         public GridOptionsBehavior OptionsBehavior { get; } = new GridOptionsBehavior();
-        public GridOptionsFind OptionsFind { get; } = new GridOptionsFind();
+        public FindOptions OptionsFind { get; } = new FindOptions();
         public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
         public GridOptionsView OptionsView { get; } = new GridOptionsView();
         public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
         public BorderStyles BorderStyle { get; set; }
 
-        public event RowCellStyleEventHandler RowCellStyle;
-        public event EventHandler SelectionChanged;
+        public event EventHandler<RowCellStyleEventArgs> RowCellStyle;
 
         private DataGridView Grid => GridControl?.View == this ? GridControl.Grid : null;
-        private bool CheckMode => OptionsSelection.MultiSelectMode == GridMultiSelectMode.CheckBoxRowSelect;
-        private bool Checks => checkColumn != null;
 
         public int RowCount { get { EnsurePopulated(); return Grid?.Rows.Count ?? 0; } }
 
-        /// <summary>The record shown in the row, or null.</summary>
         public object GetRow(int rowHandle)
         {
             if (!formatting) EnsurePopulated();
@@ -251,107 +176,63 @@ namespace DevExpress.XtraGrid.Views.Grid
             return g != null && rowHandle >= 0 && rowHandle < g.Rows.Count ? g.Rows[rowHandle].Tag : null;
         }
 
-        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public int FocusedRowHandle
-        {
-            get { EnsurePopulated(); return Grid?.CurrentCell?.RowIndex ?? GridControl.InvalidRowHandle; }
-            set
-            {
-                EnsurePopulated();
-                var g = Grid;
-                if (g == null || value < 0 || value >= g.Rows.Count) return;
-                var cell = g.Rows[value].Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
-                if (cell != null) g.CurrentCell = cell;
-            }
-        }
-
         public int[] GetSelectedRows()
         {
             EnsurePopulated();
-            var g = Grid;
-            if (g == null) return new int[0];
-            if (Checks)
-                return g.Rows.Cast<DataGridViewRow>().Where(r => true.Equals(r.Cells[checkColumn.Index].Value)).Select(r => r.Index).ToArray();
-            if (g.SelectionMode == DataGridViewSelectionMode.FullRowSelect)
-                return g.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).OrderBy(i => i).ToArray();
-            return g.SelectedCells.Cast<DataGridViewCell>().Select(c => c.RowIndex).Distinct().OrderBy(i => i).ToArray();
+            var rows = Grid?.Rows.Cast<DataGridViewRow>() ?? Enumerable.Empty<DataGridViewRow>();
+            return rows.Where(r => checkColumn != null ? true.Equals(r.Cells[checkColumn.Index].Value) : r.Selected).Select(r => r.Index).ToArray();
         }
 
-        public void SelectRow(int rowHandle) => SetRowSelected(rowHandle, true);
-        public void UnselectRow(int rowHandle) => SetRowSelected(rowHandle, false);
-
-        public void ClearSelection()
-        {
-            var g = Grid;
-            if (g == null) return;
-            if (!Checks) { g.ClearSelection(); return; }
-            foreach (DataGridViewRow r in g.Rows) r.Cells[checkColumn.Index].Value = false;
-            SelectionChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        private void SetRowSelected(int rowHandle, bool selected)
+        public void SelectRow(int rowHandle)
         {
             EnsurePopulated();
             var g = Grid;
             if (g == null || rowHandle < 0 || rowHandle >= g.Rows.Count) return;
-            if (!Checks) { g.Rows[rowHandle].Selected = selected; return; }
-            g.Rows[rowHandle].Cells[checkColumn.Index].Value = selected;
-            SelectionChanged?.Invoke(this, EventArgs.Empty);
+            if (checkColumn == null) { g.Rows[rowHandle].Selected = true; return; }
+            g.Rows[rowHandle].Cells[checkColumn.Index].Value = true;
         }
-
-        public override void RefreshData() => Populate();
 
         internal void EnsurePopulated()
         {
-            if (Grid != null && !populating && (snapshot == null || !snapshot.SequenceEqual(Records(), ReferenceComparer.Instance)))
-                Populate();
+            if (Grid != null && !populating && !RecordAccess.Same(snapshot, RecordAccess.Records(GridControl.DataSource))) Populate();
         }
 
-        private IEnumerable<object> Records()
-            => (GridControl?.DataSource as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>();
-
         /// <summary>Rebuilds columns and rows from the columns and the DataSource; keeps checked/selected records.</summary>
-        internal void Populate()
+        internal override void Populate()
         {
             var g = Grid;
-            if (g == null || populating || InitCount > 0 || GridControl.Initializing) return;
+            if (g == null || populating || InitCount > 0) return;
             populating = true;
             try
             {
-                var keep = new HashSet<object>(snapshot == null ? new object[0] : GetSelectedRows().Select(h => g.Rows[h].Tag), ReferenceComparer.Instance);
-                var records = Records().ToArray();
-                snapshot = records;
+                var kept = snapshot == null ? new object[0] : GetSelectedRows().Select(h => g.Rows[h].Tag).ToArray();
+                bool Keep(object record) => kept.Any(k => ReferenceEquals(k, record));
+                var records = snapshot = RecordAccess.Records(GridControl.DataSource);
                 g.Rows.Clear();
                 g.Columns.Clear();
-                bool readOnlyView = OptionsBehavior.ReadOnly || !OptionsBehavior.Editable;
                 g.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
                 g.RowHeadersVisible = OptionsView.ShowIndicator;
                 g.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
-                bool h = OptionsView.ShowHorizontalLines != DefaultBoolean.False, v = OptionsView.ShowVerticalLines != DefaultBoolean.False;
-                g.CellBorderStyle = h && v ? DataGridViewCellBorderStyle.Single : h ? DataGridViewCellBorderStyle.SingleHorizontal
-                    : v ? DataGridViewCellBorderStyle.SingleVertical : DataGridViewCellBorderStyle.None;
-                g.SelectionMode = OptionsSelection.MultiSelectMode == GridMultiSelectMode.CellSelect
-                    ? DataGridViewSelectionMode.CellSelect : DataGridViewSelectionMode.FullRowSelect;
-                g.MultiSelect = OptionsSelection.MultiSelect && !CheckMode;
+                bool checks = OptionsSelection.MultiSelectMode == GridMultiSelectMode.CheckBoxRowSelect;
+                g.MultiSelect = OptionsSelection.MultiSelect && !checks;
                 checkColumn = null;
-                if (CheckMode)
+                if (checks)
                 {
                     checkColumn = new DataGridViewCheckBoxColumn
                     {
-                        ReadOnly = true, HeaderText = "", SortMode = DataGridViewColumnSortMode.NotSortable,
-                        AutoSizeMode = DataGridViewAutoSizeColumnMode.None,
+                        ReadOnly = true, AutoSizeMode = DataGridViewAutoSizeColumnMode.None,
                         Width = OptionsSelection.CheckBoxSelectorColumnWidth > 0 ? OptionsSelection.CheckBoxSelectorColumnWidth : 24,
                     };
                     g.Columns.Add(checkColumn);
                 }
                 var first = records.FirstOrDefault();
-                foreach (var c in VisibleColumns())
+                foreach (var c in Columns.Shown())
                 {
                     g.Columns.Add(new DataGridViewTextBoxColumn
                     {
                         Tag = c, Name = c.Name, HeaderText = string.IsNullOrEmpty(c.Caption) ? c.FieldName : c.Caption,
                         Width = c.Width > 0 ? c.Width : 75, MinimumWidth = Math.Max(2, c.MinWidth),
-                        ReadOnly = readOnlyView || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly,
+                        ReadOnly = OptionsBehavior.ReadOnly || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly,
                         SortMode = DataGridViewColumnSortMode.NotSortable, ValueType = RecordAccess.MemberType(first, c.FieldName),
                     });
                 }
@@ -359,29 +240,25 @@ namespace DevExpress.XtraGrid.Views.Grid
                 g.Rows.AddRange(records.Select(record =>
                 {
                     var row = new DataGridViewRow { Tag = record };
-                    row.CreateCells(g, fields.Select(f => f == null ? keep.Contains(record) : RecordAccess.Get(record, f)).ToArray());
+                    row.CreateCells(g, fields.Select(f => f == null ? Keep(record) : RecordAccess.Get(record, f)).ToArray());
                     return row;
                 }).ToArray());
-                if (!Checks) foreach (DataGridViewRow row in g.Rows) if (keep.Contains(row.Tag)) row.Selected = true;
+                if (!checks) foreach (DataGridViewRow row in g.Rows) if (Keep(row.Tag)) row.Selected = true;
             }
             finally { populating = false; }
         }
 
-        internal IEnumerable<GridColumn> VisibleColumns()
-            => Columns.Where(c => c.Visible).Select((c, i) => (c, i))
-                .OrderBy(p => p.c.VisibleIndex).ThenBy(p => p.i).Select(p => p.c);
-
         internal void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
         {
-            if (RowCellStyle == null || e.RowIndex < 0 || !(Grid.Columns[e.ColumnIndex].Tag is GridColumn column)) return;
+            if (RowCellStyle == null || e.RowIndex < 0 || !(Grid.Columns[e.ColumnIndex].Tag is GridColumn)) return;
             var font = e.CellStyle.Font ?? Grid.Font;
             var appearance = new AppearanceObject { Font = font };
             formatting = true;
-            try { RowCellStyle(this, new RowCellStyleEventArgs(e.RowIndex, column, appearance)); }
+            try { RowCellStyle(this, new RowCellStyleEventArgs(e.RowIndex, appearance)); }
             finally { formatting = false; }
             if (appearance.Font != null && appearance.Font != font) e.CellStyle.Font = appearance.Font;
-            if (appearance.Options.UseForeColor || !appearance.ForeColor.IsEmpty) e.CellStyle.ForeColor = appearance.ForeColor;
-            if (appearance.Options.UseBackColor || !appearance.BackColor.IsEmpty) e.CellStyle.BackColor = appearance.BackColor;
+            if (!appearance.ForeColor.IsEmpty) e.CellStyle.ForeColor = appearance.ForeColor;
+            if (!appearance.BackColor.IsEmpty) e.CellStyle.BackColor = appearance.BackColor;
         }
 
         internal void OnCellClick(DataGridViewCellEventArgs e)
@@ -389,19 +266,14 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (checkColumn == null || e.RowIndex < 0 || e.ColumnIndex != checkColumn.Index) return;
             var cell = Grid.Rows[e.RowIndex].Cells[e.ColumnIndex];
             cell.Value = !true.Equals(cell.Value);
-            SelectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>Writes an edited cell back to its record.</summary>
         internal void OnCellValueChanged(DataGridViewCellEventArgs e)
         {
             if (populating || e.RowIndex < 0 || e.ColumnIndex < 0 || !(Grid.Columns[e.ColumnIndex].Tag is GridColumn c)) return;
             var row = Grid.Rows[e.RowIndex];
             RecordAccess.Set(row.Tag, c.FieldName, row.Cells[e.ColumnIndex].Value);
-        }
-
-        internal void OnGridSelectionChanged()
-        {
-            if (!populating && !Checks) SelectionChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }
@@ -411,37 +283,14 @@ namespace DevExpress.XtraGrid.Columns
     public class OptionsColumn
     {
         public bool AllowEdit { get; set; } = true;
-        public bool AllowMove { get; set; } = true;
+        public bool AllowMove { get; set; }
         public bool ReadOnly { get; set; }
     }
 
-    /// <summary>Shown when Visible (default true); VisibleIndex orders the shown columns.</summary>
-    public class GridColumn : Component
+    public class GridColumn : ColumnBase
     {
-        private string caption = "", fieldName = "";
-        private bool visible = true;
-        private int visibleIndex = -1;
-
-        internal GridView View;
-
-        public string Name { get; set; }
         public int MinWidth { get; set; }
-        public int Width { get; set; } = 75;
         public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
-        public string Caption { get => caption; set { caption = value; View?.Populate(); } }
-        public string FieldName { get => fieldName; set { fieldName = value; View?.Populate(); } }
-        /// <summary>Showing a column with a negative VisibleIndex puts it after the other columns.</summary>
-        public bool Visible
-        {
-            get => visible;
-            set
-            {
-                if (value && !visible && visibleIndex < 0 && View != null) visibleIndex = View.Columns.Max(c => c.VisibleIndex) + 1;
-                visible = value;
-                View?.Populate();
-            }
-        }
-        public int VisibleIndex { get => visibleIndex; set { visibleIndex = value; View?.Populate(); } }
     }
 }

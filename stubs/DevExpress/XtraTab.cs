@@ -1,10 +1,6 @@
-// Stand-in of the DevExpress.XtraTab part of the DevExpress suite: a TabControl whose pages can be
-// disabled (PageEnabled), so the user cannot switch to them.
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in of DevExpress.XtraTab: a TabControl whose pages can be disabled (PageEnabled).
 using System.ComponentModel;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace DevExpress.XtraTab
@@ -21,42 +17,20 @@ namespace DevExpress.XtraTab
         }
     }
 
-    public class XtraTabPageCollection : IEnumerable<XtraTabPage>
-    {
-        private readonly TabControl owner;
-        internal XtraTabPageCollection(TabControl owner) { this.owner = owner; }
-
-        public int Count => owner.TabPages.Count;
-        public XtraTabPage this[int index] => (XtraTabPage)owner.TabPages[index];
-        public void Add(XtraTabPage page) => owner.TabPages.Add(page);
-        public void AddRange(XtraTabPage[] pages) => owner.TabPages.AddRange(pages);
-        public void Remove(XtraTabPage page) => owner.TabPages.Remove(page);
-        public void Clear() => owner.TabPages.Clear();
-        public IEnumerator<XtraTabPage> GetEnumerator() => owner.TabPages.OfType<XtraTabPage>().GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
-
     public class XtraTabControl : TabControl, ISupportInitialize
     {
         private bool selectingFromCode;
         private XtraTabPage pendingPage;
 
-        public XtraTabControl()
-        {
-            TabPages = new XtraTabPageCollection(this);
-            DrawMode = TabDrawMode.OwnerDrawFixed;
-        }
+        public XtraTabControl() { DrawMode = TabDrawMode.OwnerDrawFixed; }
 
-        public new XtraTabPageCollection TabPages { get; }
-
-        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        /// <summary>A page that is not added yet gets selected when it is added.</summary>
         public XtraTabPage SelectedTabPage
         {
             get => SelectedTab as XtraTabPage;
             set
             {
-                // A page that is not added yet gets selected when it is added.
-                pendingPage = value != null && !base.TabPages.Contains(value) ? value : null;
+                pendingPage = value != null && !TabPages.Contains(value) ? value : null;
                 if (pendingPage != null) return;
                 selectingFromCode = true;
                 try { SelectedTab = value; } finally { selectingFromCode = false; }
@@ -77,7 +51,7 @@ namespace DevExpress.XtraTab
 
         protected override void OnDrawItem(DrawItemEventArgs e)
         {
-            var page = base.TabPages[e.Index];
+            var page = TabPages[e.Index];
             bool enabled = !(page is XtraTabPage x) || x.PageEnabled;
             TextRenderer.DrawText(e.Graphics, page.Text, Font, e.Bounds,
                 enabled ? SystemColors.ControlText : SystemColors.GrayText,

@@ -1,8 +1,5 @@
-/*
- * Stands in for the back-office server, which is not here: an in-process server that loads its
- * database from a data file (ServerData.cs) and computes every answer from it. A call that cannot
- * be answered throws a BrarovoException when it runs: that is how a failure reaches the client.
- */
+// In-process stand-in of the back-office server: answers computed from its data file (ServerData.cs);
+// a call it cannot answer throws a BrarovoException when it runs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -119,21 +116,19 @@ namespace Brarovo.Server
                 .ToList());
         }
 
-        /// <summary>The documents of that type dated from..to (days included), by date then number.</summary>
         private IEnumerable<IncomingDocument> Documents(DateTime from, DateTime to, DocumentType type)
         {
             return documents.Where(d => d.Type == type && d.Date.Date >= from.Date && d.Date.Date <= to.Date)
                 .OrderBy(d => d.Date).ThenBy(d => d.Number, StringComparer.Ordinal);
         }
 
-        /// <summary>Each product's cost: the price of its latest item in the incoming invoices that pass the filter.</summary>
+        /// <summary>Each product's price in the latest incoming invoice passing the filter.</summary>
         private Dictionary<Product, decimal> Costs(Func<IncomingDocument, bool> filter)
         {
             return Documents(DateTime.MinValue, DateTime.MaxValue, DocumentType.INCOMING_INVOICE).Where(filter)
                 .SelectMany(d => d.Items).GroupBy(item => item.Product.Product).ToDictionary(g => g.Key, g => g.Last().Price);
         }
 
-        /// <summary>The products' costs at the department on that date.</summary>
         private Dictionary<Product, decimal> Costs(DepartmentEntity department, DateTime date)
         {
             return Costs(d => d.Department == department && d.Date.Date <= date.Date);
@@ -150,10 +145,7 @@ namespace Brarovo.Server
             return (price * (1 + percent / 100)).Round(rule.RoundMode, rule.Precision);
         }
 
-        /// <summary>
-        /// The price lists on that date: the stored ones with the menu changes documents dated up to
-        /// it applied in date order (an entry sets the base price, and its category's price when it has one).
-        /// </summary>
+        /// <summary>The stored price lists with the menu changes dated up to that day applied in date order.</summary>
         private Dictionary<(DepartmentEntity Department, ProductSizeKey Key, ClientPriceCategory Category), (bool Included, decimal? Price)> Menu(DateTime date)
         {
             var menu = new Dictionary<(DepartmentEntity Department, ProductSizeKey Key, ClientPriceCategory Category), (bool Included, decimal? Price)>(priceList);
@@ -168,7 +160,6 @@ namespace Brarovo.Server
             return menu;
         }
 
-        /// <summary>The stored object of that id and kind; a call naming an unknown one fails.</summary>
         private T Find<T>(Guid id) where T : PersistedEntity
         {
             PersistedEntity entity;

@@ -1,7 +1,4 @@
-/*
- * The stand-in server's database: loads the data file (data.xml beside the assembly by default)
- * into the entities the client caches and the server-internal sales and price lists.
- */
+// The stand-in server's database: loads the data file (data.xml by default) into entities, sales and price lists.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,10 +24,7 @@ namespace Brarovo.Server
             new Dictionary<(DepartmentEntity, ProductSizeKey, ClientPriceCategory), (bool, decimal?)>();
         private readonly ClientPriceCategory baseCategory;
 
-        /// <summary>
-        /// Starts the server on a data file; null takes data.xml beside the assembly (by CodeBase,
-        /// which stays beside it when the test runner shadow-copies the assembly).
-        /// </summary>
+        /// <summary>Starts on a data file; null: data.xml beside the assembly (CodeBase survives shadow copies).</summary>
         public StubServer(string dataFile)
         {
             var assemblyFile = new Uri(typeof(StubServer).Assembly.CodeBase).LocalPath;
@@ -70,7 +64,7 @@ namespace Brarovo.Server
             foreach (var list in root.Elements("priceList"))
                 foreach (var e in list.Elements("price"))
                     priceList[(Ref<DepartmentEntity>(list, "department"), Key(e), Ref<ClientPriceCategory>(e, "category") ?? baseCategory)] =
-                        ((bool)e.Attribute("included"), (decimal?)e.Attribute("price"));
+                        (Included(e), (decimal?)e.Attribute("price"));
             foreach (var e in root.Elements("menuChanges"))
             {
                 var document = Add(new MenuChangesDocument(Id(e), (string)e.Attribute("number"), (DateTime)e.Attribute("date")), e);
@@ -81,7 +75,7 @@ namespace Brarovo.Server
                     {
                         Department = Ref<DepartmentEntity>(x, "department"),
                         CategoryProvider = Ref<ClientPriceCategory>(x, "category") ?? baseCategory,
-                        Included = (bool)x.Attribute("included"),
+                        Included = Included(x),
                         Price = (decimal?)x.Attribute("price"),
                         IncludedInCategory = (bool?)x.Attribute("includedInCategory"),
                         CategoryPrice = (decimal?)x.Attribute("categoryPrice")
@@ -92,7 +86,6 @@ namespace Brarovo.Server
             }
         }
 
-        /// <summary>The company's structure: each element's children lie under it.</summary>
         private void LoadStructure(XElement parentElement, PersistedEntity parent)
         {
             foreach (var e in parentElement.Elements())
@@ -143,8 +136,8 @@ namespace Brarovo.Server
         /// <summary>The entity that the attribute names by id; null without the attribute.</summary>
         private T Ref<T>(XElement e, string attribute) where T : PersistedEntity
         {
-            var id = (Guid?)e.Attribute(attribute);
-            return id.HasValue ? Find<T>(id.Value) : null;
+            var id = (string)e.Attribute(attribute);
+            return id == null ? null : Find<T>(ToGuid(id));
         }
 
         private ProductSizeKey Key(XElement e)
@@ -154,7 +147,19 @@ namespace Brarovo.Server
 
         private static Guid Id(XElement e)
         {
-            return (Guid)e.Attribute("id");
+            return ToGuid((string)e.Attribute("id"));
+        }
+
+        /// <summary>"d:1" stands for d0000000-0000-0000-0000-000000000001.</summary>
+        private static Guid ToGuid(string id)
+        {
+            var parts = id.Split(':');
+            return new Guid(parts[0].PadRight(8, '0') + "-0000-0000-0000-" + parts[1].PadLeft(12, '0'));
+        }
+
+        private static bool Included(XElement e)
+        {
+            return (bool?)e.Attribute("included") ?? true;
         }
 
         private static LocalizableValue Name(XElement e)

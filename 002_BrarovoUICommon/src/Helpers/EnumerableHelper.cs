@@ -6,9 +6,6 @@ namespace Brarovo.UI.Common.Helpers
 {
     public static class EnumerableHelper
     {
-        /// <summary>
-        /// True when the sequence has no items.
-        /// </summary>
         public static bool IsEmpty<T>(this IEnumerable<T> source)
         {
             return !source.Any();

@@ -8,9 +8,6 @@ namespace Brarovo.UI.Common.Utils
 {
     public static class AppearanceExtensions
     {
-        /// <summary>
-        /// Strikes the appearance's font out when the condition holds.
-        /// </summary>
         public static void StrikeOutIf(this AppearanceObject appearance, bool condition)
         {
             if (!condition) return;
@@ -19,9 +16,6 @@ namespace Brarovo.UI.Common.Utils
             appearance.Options.UseFont = true;
         }
 
-        /// <summary>
-        /// Strikes the cell's font out when the condition holds.
-        /// </summary>
         public static void StrikeOutIf(this RowCellStyleEventArgs e, bool condition)
         {
             e.Appearance.StrikeOutIf(condition);

@@ -9,9 +9,6 @@ using Brarovo.UI.Properties;
 
 namespace Brarovo.UI.Pricing
 {
-    /// <summary>
-    /// Fills a PricingOptionsDialogModel on OK.
-    /// </summary>
     public class PricingOptionsDialog : Form
     {
         private readonly RoundRulePanel roundRulePanel = new RoundRulePanel { Name = "roundRulePanel" };
@@ -45,7 +42,6 @@ namespace Brarovo.UI.Pricing
             CancelButton = buttonCancel;
         }
 
-        /// <summary>The options set, after OK.</summary>
         public PricingOptionsDialogModel Model { get; private set; }
 
         private void buttonOK_Click(object sender, EventArgs e)

@@ -8,16 +8,11 @@ using Brarovo.Framework.Common;
 
 namespace Brarovo.Common.Csv
 {
-    /// <summary>
-    /// Base of the converters of CSV files with product rows.
-    /// </summary>
     public abstract class CsvProductConverter
     {
-        /// <summary>The texts of CsvProductConverter.resx beside this file (named after its folder).</summary>
         private static readonly ResourceManager resources =
             new ResourceManager("Brarovo.Framework.src.Brarovo.Common.Csv.CsvProductConverter", typeof(CsvProductConverter).Assembly);
 
-        /// <summary>The path of the file to read.</summary>
         protected string fileNameDocument;
 
         /// <summary>Whether rows of the same product are merged into one record.</summary>
@@ -28,10 +23,7 @@ namespace Brarovo.Common.Csv
 
         protected abstract ICsvProductRecord CreateRecord();
 
-        /// <summary>
-        /// Reads the rows after the header, blank ones skipped; a row that cannot be read throws a
-        /// BrarovoException naming its line.
-        /// </summary>
+        /// <summary>Reads the rows after the header, blank ones skipped; a bad row throws a BrarovoException.</summary>
         public List<ICsvProductRecord> Convert()
         {
             var lines = File.ReadAllLines(fileNameDocument);

@@ -1,4 +1,4 @@
-// A CSV product row "product code; amount; price", the product looked up by its code.
+// A CSV product row "product code; amount; price" (numbers with a point), the product looked up by its code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,9 +8,6 @@ using Brarovo.Framework.Data;
 
 namespace Brarovo.Common.Csv
 {
-    /// <summary>
-    /// A row of product code, amount and price; numbers are written with a point.
-    /// </summary>
     public class CsvProductRecord : ICsvProductRecord
     {
         public Product Product { get; private set; }

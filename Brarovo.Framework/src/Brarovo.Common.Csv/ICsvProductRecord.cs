@@ -4,9 +4,6 @@ using Brarovo.Data;
 
 namespace Brarovo.Common.Csv
 {
-    /// <summary>
-    /// A product row read from a CSV file.
-    /// </summary>
     public interface ICsvProductRecord
     {
         Product Product { get; }
@@ -16,7 +13,6 @@ namespace Brarovo.Common.Csv
         /// <summary>Reads the record from the row's fields; a FormatException tells why it cannot.</summary>
         void Read(IList<string> fields);
 
-        /// <summary>Takes in another row of the same product.</summary>
         void Merge(ICsvProductRecord other);
     }
 }

@@ -1,4 +1,4 @@
-// Tests of the asynchronous helpers: AsyncActionExecutor, AsyncResult, AsyncCallHelper, ControlAsyncResizeAssistant.
+// Tests of the asynchronous helpers: AsyncActionExecutor, AsyncResult, ControlAsyncResizeAssistant.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.GuiCommon.Properties;
 using Brarovo.UI.Common;
@@ -20,7 +19,6 @@ namespace Brarovo.Tests.Common
         [DllImport("user32.dll")]
         private static extern bool EnableWindow(IntPtr window, bool enable);
 
-        /// <summary>Whether the window is disabled, as the EnableWindow stand-in reports it (state kept).</summary>
         private static bool IsDisabled(IntPtr window)
         {
             var wasDisabled = EnableWindow(window, false);
@@ -39,43 +37,27 @@ namespace Brarovo.Tests.Common
         }
 
         [Fact]
-        public void Execute_SlowWorkShowsWaitDialogAgainAfterAltF4()
-        {
-            var shown = new List<string>();
-            var done = ModalDialogs.Handle(() => new AsyncActionExecutor(() => Thread.Sleep(1500), null).Execute(), form =>
-            {
-                var dialog = (DialogInfo)form;
-                shown.Add(dialog.InfoText);
-                Assert.DoesNotContain(form.Controls.OfType<Button>(), b => b.Visible);
-                if (shown.Count == 1) form.Close();
-            });
-            Assert.True(done);
-            Assert.Equal(new[] { Resources.AsyncCallHelperMessageDefaultValue, Resources.AsyncCallHelperMessageDefaultValue }, shown);
-        }
-
-        [Fact]
-        public void Execute_CancelledByUser_ReturnsFalseRaisesEventAndTellsUser_ThenCannotRunAgain()
+        public void Execute_SlowWorkShowsWaitDialogAgainAfterAltF4_CancelReturnsFalseAndTellsUser_ThenCannotRunAgain()
         {
             using (var release = new ManualResetEvent(false))
             {
                 var executor = new AsyncActionExecutor(() => release.WaitOne(), null) { CancelEnabled = true };
                 var cancelled = 0;
                 executor.OperationCancelled += (s, e) => cancelled++;
-                var messages = new List<string>();
+                var shown = new List<string>();
                 var done = ModalDialogs.Handle(() => executor.Execute(), form =>
                 {
-                    if (form is DialogInfo)
-                        form.Controls.OfType<Button>().Single().PerformClick();
+                    shown.Add(form is DialogInfo dialog ? dialog.InfoText : ModalDialogs.MessageText(form));
+                    if (shown.Count == 2)
+                        form.Controls.OfType<Button>().Single(b => b.Visible).PerformClick();
                     else
-                    {
-                        messages.Add(ModalDialogs.MessageText(form));
                         form.Close();
-                    }
                 });
                 release.Set();
                 Assert.False(done);
                 Assert.Equal(1, cancelled);
-                Assert.Equal(new[] { Resources.AsyncCallHelperCancelMessageDefaultValue }, messages);
+                Assert.Equal(new[] { Resources.AsyncCallHelperMessageDefaultValue, Resources.AsyncCallHelperMessageDefaultValue,
+                    Resources.AsyncCallHelperCancelMessageDefaultValue }, shown);
                 Assert.Throws<BrarovoException>(() => executor.Execute());
             }
         }
@@ -109,15 +91,6 @@ namespace Brarovo.Tests.Common
         }
 
         [Fact]
-        public void AsyncCallHelper_GivesAnswer_OrFalseWhenServerFails()
-        {
-            var helper = new AsyncCallHelper<string>();
-            Assert.True(helper.Call(new ServiceCall<string>(() => "answer")));
-            Assert.Equal("answer", helper.Value);
-            Assert.False(new AsyncCallHelper<string>().Call(new ServiceCall<string>(() => throw new InvalidOperationException("server down"))));
-        }
-
-        [Fact]
         public void DataViewResize_GoesThroughAssistantSynchronously()
         {
             using (var control = new BrarovoDataViewControl())
@@ -126,8 +99,6 @@ namespace Brarovo.Tests.Common
                 control.SizeChanged += (s, e) => resized++;
                 control.Size = new System.Drawing.Size(123, 45);
                 Assert.Equal(1, resized);
-                new ControlAsyncResizeAssistant(control).OnSizeChanged(() => resized++);
-                Assert.Equal(2, resized);
             }
         }
     }

@@ -20,56 +20,48 @@ namespace Brarovo.Tests.Common
             return product;
         }
 
-        private readonly Product soup = Make("Tomato soup", ProductType.DISH, "101", "4601");
         private readonly Product tomato = Make("Tomato", ProductType.GOODS, "102", "4602", "2200");
-        private readonly Product sauce = Make("Tomato sauce", ProductType.PREPARED, "203", "4603");
-        private readonly Product ketchup = Make("Ketchup (tomato)", ProductType.MODIFIER, "104");
-        private readonly Product juice = Make("Tomato juice", ProductType.OUTER, "105");
-        private readonly Product old = Make("Tomato old", ProductType.GOODS, "106", "4606");
+        private readonly List<ProductType> dishAndGoods = new List<ProductType> { ProductType.DISH, ProductType.GOODS };
 
         public CompletionTests()
         {
+            var old = Make("Tomato old", ProductType.GOODS, "106", "4606");
             old.Deleted = true;
-            EntityManager.INSTANCE.Load(new PersistedEntity[] { soup, tomato, sauce, ketchup, juice, old });
+            EntityManager.INSTANCE.Load(new PersistedEntity[] { Make("Tomato soup", ProductType.DISH, "101", "4601"), tomato,
+                Make("Tomato sauce", ProductType.PREPARED, "203", "4603"), Make("Ketchup (tomato)", ProductType.MODIFIER, "104"),
+                Make("Tomato juice", ProductType.OUTER, "105"), old });
         }
 
         private static List<string> Names(IEnumerable<object> items) => items.Select(item =>
             (item as Product ?? (item as BarcodeCompletionData)?.Product ?? ((ProductNumCompletionData)item).Product).NameLocal).ToList();
 
         [Fact]
-        public void Engines_OfferProductsByNameBarcodeAndCode()
+        public void Engines_OfferProductsByNameBarcodeAndCode_NarrowedByBaseAndTypeFilters()
         {
             Assert.Equal(new[] { "Ketchup (tomato)", "Tomato", "Tomato juice", "Tomato sauce", "Tomato soup" },
                 Names(new ProductCompletionModelEngine().BaseModel().GetItems("TOMATO")));
             var barcodes = new ProductBarcodeCompletionModelEngine().BaseModel().GetItems("460");
             Assert.Equal(new[] { "4601", "4602", "4603" }, barcodes.Cast<BarcodeCompletionData>().Select(b => b.Barcode));
             Assert.Equal(new[] { "Tomato soup", "Tomato", "Ketchup (tomato)", "Tomato juice" }, Names(new ProductNumCompletionModelEngine().BaseModel().GetItems("10")));
-        }
 
-        [Fact]
-        public void BaseAndTypeFilters_NarrowTheItems()
-        {
-            var types = new List<ProductType> { ProductType.DISH, ProductType.GOODS };
-            Assert.Equal(new[] { "Tomato", "Tomato soup" }, Names(new ProductCompletionModelEngine().GetFilteredModel(types).GetItems("tom")));
-            Assert.Equal(new[] { "Tomato soup" },
-                Names(new ProductCompletionModelEngine(null, p => p.Name.Local.Contains("soup") || p.Type == ProductType.PREPARED).GetFilteredModel(types).GetItems("")));
-            Predicate<object> noTomato = item => ((BarcodeCompletionData)item).Product != tomato;
-            Assert.Equal(new[] { "Tomato soup" }, Names(new ProductBarcodeCompletionModelEngine(noTomato).GetFilteredModel(types).GetItems("")));
-            Predicate<object> shortCode = item => ((ProductNumCompletionData)item).Product.Num.StartsWith("1");
-            Assert.Equal(new[] { "Tomato soup", "Tomato" }, Names(new ProductNumCompletionModelEngine(shortCode).GetFilteredModel(types).GetItems("")));
+            Assert.Equal(new[] { "Tomato", "Tomato soup" }, Names(new ProductCompletionModelEngine().GetFilteredModel(dishAndGoods).GetItems("tom")));
+            Assert.Equal(new[] { "Tomato soup" }, Names(new ProductCompletionModelEngine(null, p => p.Name.Local.Contains("soup") || p.Type == ProductType.PREPARED)
+                .GetFilteredModel(dishAndGoods).GetItems("")));
+            Assert.Equal(new[] { "Tomato soup" }, Names(new ProductBarcodeCompletionModelEngine(item => ((BarcodeCompletionData)item).Product != tomato)
+                .GetFilteredModel(dishAndGoods).GetItems("")));
+            Assert.Equal(new[] { "Tomato soup", "Tomato" }, Names(new ProductNumCompletionModelEngine(item => ((ProductNumCompletionData)item).Product.Num.StartsWith("1"))
+                .GetFilteredModel(dishAndGoods).GetItems("")));
             Assert.Empty(new ProductCompletionModelEngine().GetFilteredModel(new List<ProductType>()).GetItems(""));
         }
 
         [Fact]
         public void EachSortOrder_RanksTheProductTypes()
         {
-            var orders = new IProductCompletionModelSortOrder[] { new DishGoodModifierPreparedSortOrder(), new GoodPreparedDishModiferSortOrder(),
-                new GoodPreparedModiferSortOrder(), new OuterGoodPreparedDishSortOrder(), new PreparedDishGoodModiferSortOrder() };
-            foreach (var order in orders)
+            foreach (var order in new IProductCompletionModelSortOrder[] { new DishGoodModifierPreparedSortOrder(), new GoodPreparedDishModiferSortOrder(),
+                new GoodPreparedModiferSortOrder(), new OuterGoodPreparedDishSortOrder(), new PreparedDishGoodModiferSortOrder() })
             {
                 var items = new ProductCompletionModelEngine(ProductType.GOODS, order).BaseModel().GetItems("tomato").Cast<Product>().ToList();
-                var expected = order.SortOrder.OrderBy(pair => pair.Value).Select(pair => pair.Key).Where(type => items.Any(p => p.Type == type));
-                Assert.Equal(expected, items.Select(p => p.Type));
+                Assert.Equal(order.SortOrder.OrderBy(p => p.Value).Select(p => p.Key).Where(type => items.Any(p => p.Type == type)), items.Select(p => p.Type));
             }
         }
     }

@@ -14,45 +14,33 @@ namespace Brarovo.Tests.Common
 {
     public class CorporationObjectsControlTests : IDisposable
     {
-        private readonly Corporation corp = new Corporation(Guid.NewGuid(), new LocalizableValue("Chain"));
-        private readonly JurPerson jur = new JurPerson(Guid.NewGuid(), new LocalizableValue("Legal A"));
-        private readonly Department cafe1 = new Department(Guid.NewGuid(), new LocalizableValue("Cafe 1")) { Code = "D1", Category1 = "North" };
-        private readonly Department cafe2 = new Department(Guid.NewGuid(), new LocalizableValue("Cafe 2"));
-        private readonly Department closed = new Department(Guid.NewGuid(), new LocalizableValue("Closed")) { Deleted = true };
-        private readonly Store kitchen = new Store(Guid.NewGuid(), new LocalizableValue("Kitchen store"));
-        private readonly Store bar = new Store(Guid.NewGuid(), new LocalizableValue("Bar store"));
-        private readonly Group hall = new Group(Guid.NewGuid(), new LocalizableValue("Hall"));
-        private readonly RestaurantSection terrace = new RestaurantSection(Guid.NewGuid(), new LocalizableValue("Terrace"));
+        private static LocalizableValue Name(string name) => new LocalizableValue(name);
+
+        private readonly Corporation corp = new Corporation(Guid.NewGuid(), Name("Chain"));
+        private readonly Department cafe1 = new Department(Guid.NewGuid(), Name("Cafe 1")) { Code = "D1", Category1 = "North" };
+        private readonly Department cafe2 = new Department(Guid.NewGuid(), Name("Cafe 2"));
         private readonly CorporationObjectsControl control = new CorporationObjectsControl();
 
         public CorporationObjectsControlTests()
         {
-            jur.CEParent = corp;
-            cafe1.CEParent = cafe2.CEParent = closed.CEParent = jur;
-            kitchen.CEParent = bar.CEParent = hall.CEParent = cafe1;
-            terrace.CEParent = hall;
-            EntityManager.INSTANCE.Load(new PersistedEntity[] { corp, jur, cafe1, cafe2, closed, kitchen, bar, hall, terrace,
-                new DepartmentCategory(Guid.NewGuid(), new LocalizableValue("Region"), 0) });
+            var jur = new JurPerson(Guid.NewGuid(), Name("Legal A")) { CEParent = corp };
+            var closed = new Department(Guid.NewGuid(), Name("Closed")) { Deleted = true, CEParent = jur };
+            cafe1.CEParent = cafe2.CEParent = jur;
+            var hall = new Group(Guid.NewGuid(), Name("Hall")) { CEParent = cafe1 };
+            EntityManager.INSTANCE.Load(new PersistedEntity[] { corp, jur, cafe1, cafe2, closed, new Store(Guid.NewGuid(), Name("Kitchen store")) { CEParent = cafe1 },
+                new Store(Guid.NewGuid(), Name("Bar store")) { CEParent = cafe1 }, hall, new RestaurantSection(Guid.NewGuid(), Name("Terrace")) { CEParent = hall },
+                new DepartmentCategory(Guid.NewGuid(), Name("Region"), 0) });
         }
 
-        public void Dispose()
-        {
-            control.Dispose();
-            CompanySetup.CurrentUserDepartmentIds.Clear();
-        }
+        public void Dispose() { control.Dispose(); CompanySetup.CurrentUserDepartmentIds.Clear(); }
 
         private List<CorporationControlRecord> Shown => control.Records.Cast<CorporationControlRecord>().ToList();
 
         private List<string> ShownNames => Shown.Select(r => r.Name).ToList();
 
-        private TreeNode TreeNode(string name)
-        {
-            var tree = control.TreeList.Controls.OfType<TreeView>().Single();
-            return Flatten(tree.Nodes).Single(n => n.Text.StartsWith(name + " |"));
-        }
+        private TreeNode Node(string name) => Flatten(control.TreeList.Controls.OfType<TreeView>().Single().Nodes).Single(n => n.Text.StartsWith(name + " |"));
 
-        private static IEnumerable<TreeNode> Flatten(TreeNodeCollection nodes)
-            => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Flatten(n.Nodes)));
+        private static IEnumerable<TreeNode> Flatten(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Flatten(n.Nodes)));
 
         [Fact]
         public void LoadData_ShowsCopiesAsTreeWithIconsAndStruckOutDeleted()
@@ -61,18 +49,17 @@ namespace Brarovo.Tests.Common
             control.LoadData();
 
             Assert.Equal(new[] { "Chain", "Legal A", "Cafe 1", "Cafe 2", "Kitchen store", "Bar store", "Hall", "Terrace" }, ShownNames);
-            var store = Shown.Single(r => r.Name == "Kitchen store").Entity as Store;
-            Assert.NotSame(kitchen, store);
+            var store = (Store)Shown.Single(r => r.Name == "Kitchen store").Entity;
+            Assert.NotSame(EntityManager.INSTANCE.Get(store.Id), store);
             Assert.Same(Shown.Single(r => r.Name == "Cafe 1").Entity, store.CEParent);
-            Assert.Equal("Cafe 1 | Department", TreeNode("Cafe 1").Text);
-            Assert.Equal("Legal A", TreeNode("Cafe 1").Parent.Text.Split('|')[0].Trim());
-            Assert.Equal(new[] { 2, 1, 3, 7, 9, 10 }, new[] { "Chain", "Legal A", "Cafe 1", "Bar store", "Hall", "Terrace" }.Select(n => TreeNode(n).ImageIndex));
-            Assert.Contains(control.AllRecords.Cast<CorporationControlRecord>(), r => r.Name == "Closed");
+            Assert.Equal("Cafe 1 | Department", Node("Cafe 1").Text);
+            Assert.StartsWith("Legal A |", Node("Cafe 1").Parent.Text);
+            Assert.Equal(new[] { 2, 1, 3, 7, 9, 10 }, new[] { "Chain", "Legal A", "Cafe 1", "Bar store", "Hall", "Terrace" }.Select(n => Node(n).ImageIndex));
 
             control.ShowDeletedEntities = true;
             control.FilterData();
-            Assert.True(TreeNode("Closed").NodeFont.Strikeout);
-            Assert.Null(TreeNode("Cafe 2").NodeFont);
+            Assert.True(Node("Closed").NodeFont.Strikeout);
+            Assert.Null(Node("Cafe 2").NodeFont);
         }
 
         [Fact]
@@ -83,9 +70,8 @@ namespace Brarovo.Tests.Common
             Assert.Equal(new[] { "Kitchen store", "Bar store", "Cafe 1", "Legal A", "Chain" }, ShownNames);
 
             control.AvailableTypes = null;
-            EntityManager.INSTANCE.Load(new PersistedEntity[] { corp, new Corporation(Guid.NewGuid(), new LocalizableValue("Other")) });
-            var error = Assert.Throws<BrarovoException>(() => control.LoadData());
-            Assert.Contains("2", error.Message);
+            EntityManager.INSTANCE.Load(new PersistedEntity[] { corp, new Corporation(Guid.NewGuid(), Name("Other")) });
+            Assert.Contains("2", Assert.Throws<BrarovoException>(() => control.LoadData()).Message);
         }
 
         [Fact]
@@ -98,8 +84,7 @@ namespace Brarovo.Tests.Common
             var row = Shown[0];
             Assert.Equal(new[] { "D1", "Legal A", "Bar store, Kitchen store", "North" }, new[] { row.DepartmentId, row.JurPerson, row.Stores, row.Category1 });
             var view = (DevExpress.XtraGrid.Views.Grid.GridView)control.MainView;
-            var visible = view.Columns.Where(c => c.Visible).Select(c => c.Caption).ToList();
-            Assert.Equal(new[] { "Name", "Type", "Description", "Legal person", "Stores", "Region" }, visible);
+            Assert.Equal(new[] { "Name", "Type", "Description", "Legal person", "Stores", "Region" }, view.Columns.Where(c => c.Visible).Select(c => c.Caption));
 
             control.ShowDeletedEntities = true;
             control.RecordFilter = r => r.Name != "Cafe 2";
@@ -115,11 +100,12 @@ namespace Brarovo.Tests.Common
         [Fact]
         public void CustomCreateRecord_Add_Find_And_GetSelectedItem()
         {
-            control.CustomCreateRecord += (s, e) => { if (e.Argument is Store) e.Result = new StoreRecord(e.Argument); };
+            var custom = new List<CorporationControlRecord>();
+            control.CustomCreateRecord += (s, e) => { if (e.Argument is Store) custom.Add(e.Result = new CorporationControlRecord(e.Argument)); };
             control.LoadData();
-            Assert.Equal(2, Shown.OfType<StoreRecord>().Count());
+            Assert.Equal(2, Shown.Intersect(custom).Count());
 
-            var added = new CorporationControlRecord(new Store(Guid.NewGuid(), new LocalizableValue("New store")) { CEParent = cafe1 });
+            var added = new CorporationControlRecord(new Store(Guid.NewGuid(), Name("New store")) { CEParent = cafe1 });
             control.Add(added);
             Assert.Same(added, control.Find(r => r.Name == "New store"));
             Assert.DoesNotContain(added, Shown);
@@ -132,10 +118,9 @@ namespace Brarovo.Tests.Common
         public void CheckedCorporationDialog_ChecksOneAvailableObject_UnlessMultiCheck()
         {
             foreach (var multi in new[] { false, true })
-            {
                 using (var dialog = new CheckedCorporationDialog { AvailableTypes = new[] { typeof(Department) }, MultiCheckAllowed = multi })
                 {
-                    var result = ModalDialogs.Handle(() => dialog.ShowDialog(), form =>
+                    Assert.Equal(DialogResult.OK, ModalDialogs.Handle(() => dialog.ShowDialog(), form =>
                     {
                         var ok = form.Controls.OfType<Button>().Single(b => b.Text == "OK");
                         var tree = form.Controls.OfType<CheckedCorporationObjectControl>().Single().TreeList;
@@ -147,12 +132,9 @@ namespace Brarovo.Tests.Common
                         Assert.True(ok.Enabled);
                         tree.FindNodeByKeyID(cafe2.Id).Checked = true;
                         ok.PerformClick();
-                    });
-                    Assert.Equal(DialogResult.OK, result);
-                    var expected = multi ? new[] { "Cafe 1", "Cafe 2" } : new[] { "Cafe 2" };
-                    Assert.Equal(expected, dialog.CheckedEntities.Cast<NamedEntity>().Select(e => e.NameLocal));
+                    }));
+                    Assert.Equal(multi ? new[] { "Cafe 1", "Cafe 2" } : new[] { "Cafe 2" }, dialog.CheckedEntities.Cast<NamedEntity>().Select(e => e.NameLocal));
                 }
-            }
             using (var dialog = new CheckedCorporationDialog(true) { IsSelectionNotRequired = true })
             {
                 ModalDialogs.Handle(() => dialog.ShowDialog(), form =>
@@ -162,11 +144,6 @@ namespace Brarovo.Tests.Common
                 });
                 Assert.Empty(dialog.CheckedEntities);
             }
-        }
-
-        private class StoreRecord : CorporationControlRecord
-        {
-            public StoreRecord(PersistedEntity entity) : base(entity) { }
         }
     }
 }

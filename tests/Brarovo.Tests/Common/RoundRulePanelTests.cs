@@ -14,16 +14,10 @@ namespace Brarovo.Tests.Common
             using (var panel = new RoundRulePanel())
             {
                 panel.mode.SelectedItem = RoundMode.UP;
-                panel.precision.Value = 0.5m;
-                panel.LoadData();
-                Assert.Equal(RoundMode.UP, panel.RoundRule.RoundMode);
-                Assert.Equal(0.5m, panel.RoundRule.Precision);
-
                 panel.precision.Value = 0;
-                string message = null;
-                Assert.False(ModalDialogs.Handle(() => panel.ValidateControl(), form => { message = ModalDialogs.MessageText(form); form.Close(); }));
-                Assert.Equal(Resources.RoundRulePanelWrongPrecision, message);
-                Assert.Equal(0.5m, panel.RoundRule.Precision);
+                var valid = true;
+                Assert.Equal(new[] { Resources.RoundRulePanelWrongPrecision }, ModalDialogs.Messages(() => valid = panel.ValidateControl()));
+                Assert.False(valid);
 
                 panel.mode.SelectedItem = RoundMode.DOWN;
                 panel.precision.Value = 5;

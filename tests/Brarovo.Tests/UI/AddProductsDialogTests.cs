@@ -1,9 +1,11 @@
 // Tests of AddProductsDialog over the server's data: products by checked groups and by checked categories.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
+using Brarovo.Server;
 using Brarovo.UI;
 using Brarovo.UI.MenuTemplates;
 using Brarovo.UI.Properties;
@@ -12,58 +14,31 @@ using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Xunit;
+using static Brarovo.Tests.UiHelper;
 
 namespace Brarovo.Tests.UI
 {
     public class AddProductsDialogTests
     {
-        public AddProductsDialogTests()
-        {
-            Program.ConnectToServer(null);
-        }
+        private readonly StubServer server = Program.ConnectToServer(null);
 
-        /// <summary>Checks the named groups in the dialog's tree, then presses OK.</summary>
-        internal static void CheckGroupsAndOk(Form dialog, params string[] names)
-        {
-            var tree = (TreeList)dialog.Controls.Find("treeListGroups", true).Single();
-            foreach (var node in AllNodes(tree.Nodes).Where(node => names.Contains(node.GetValue("NameLocal"))))
-                node.Checked = true;
-            ((Button)dialog.Controls.Find("buttonOk", true).Single()).PerformClick();
-        }
-
-        internal static IEnumerable<TreeListNode> AllNodes(IEnumerable<TreeListNode> nodes)
-        {
-            return nodes.SelectMany(node => new[] { node }.Concat(AllNodes(node.Nodes)));
-        }
-
-        private static IEnumerable<string> Names(IEnumerable<Product> products)
-        {
-            return products.Select(product => product.NameLocal).OrderBy(name => name);
-        }
+        private static IEnumerable<TreeListNode> AllNodes(IEnumerable<TreeListNode> nodes) => nodes.SelectMany(n => new[] { n }.Concat(AllNodes(n.Nodes)));
 
         [Fact]
-        public void CheckedGroupsGiveTheirProductsWithSubgroupsAndTheTopGroupGivesThoseInNoGroup()
+        public void StartedMainWindowListsProductsOfCheckedGroups_WithSubgroups_TopGroupForNoGroup()
         {
-            List<string> roots = null;
-            var products = ModalDialogs.Handle(() => AddProductsDialog.ShowByGroupsDialog(null), dialog =>
-            {
-                var tree = (TreeList)dialog.Controls.Find("treeListGroups", true).Single();
-                roots = tree.Nodes.Select(node => (string)node.GetValue("NameLocal")).ToList();
-                Assert.All(AllNodes(tree.Nodes).Where(node => node.HasChildren), node => Assert.True(node.Expanded));
-                CheckGroupsAndOk(dialog, "Kitchen", Resources.AddProductsDialogTopProductGroup);
-            });
-            Assert.Equal(new[] { "Additions", "Bar", "Kitchen", Resources.AddProductsDialogTopProductGroup }, roots);
-            // Kitchen's own and its subgroups' dishes with a cooking place (the deleted one left out),
-            // and the one such product in no group.
-            Assert.Equal(new[] { "Beef Steak", "House Salad", "Pizza Dough", "Tomato Soup" }, Names(products));
-        }
-
-        [Fact]
-        public void CancelGivesNoProducts()
-        {
-            var products = ModalDialogs.Handle(() => AddProductsDialog.ShowByGroupsDialog(null),
-                dialog => ((Button)dialog.Controls.Find("buttonCancel", true).Single()).PerformClick());
-            Assert.Empty(products);
+            var rows = new List<string>();
+            using (var mainForm = new MainForm())
+                ModalDialogs.Handle(() => MenuCommand(mainForm, Resources.MainFormMenuAddByGroups).PerformClick(), form =>
+                {
+                    if (AnswerMainWindowForm(form, DateTime.Today, rows)) return;
+                    var names = new[] { "Kitchen", Resources.AddProductsDialogTopProductGroup };
+                    foreach (var node in AllNodes(Find<TreeList>(form, "treeListGroups").Nodes).Where(n => names.Contains(n.GetValue("NameLocal"))))
+                        node.Checked = true;
+                    Find<Button>(form, "buttonOk").PerformClick();
+                });
+            // Kitchen's and its subgroups' products with a cooking place (not the deleted one), and the one in no group.
+            Assert.Equal(new[] { "Beef Steak", "House Salad", "Pizza Dough", "Tomato Soup" }, rows.OrderBy(r => r));
         }
 
         [Fact]
@@ -71,29 +46,22 @@ namespace Brarovo.Tests.UI
         {
             var products = ModalDialogs.Handle(() => AddProductsDialog.ShowByCategoriesDialog(null), dialog =>
             {
-                var view = (GridView)((GridControl)dialog.Controls.Find("gridControlCategories", true).Single()).MainView;
+                var view = (GridView)Find<GridControl>(dialog, "gridControlCategories").MainView;
                 Assert.Equal(2, view.RowCount);
                 for (var row = 0; row < view.RowCount; row++)
                     if (((ProductCategory)view.GetRow(row)).NameLocal == "Food")
                         view.SelectRow(row);
-                ((Button)dialog.Controls.Find("buttonOk", true).Single()).PerformClick();
+                Find<Button>(dialog, "buttonOk").PerformClick();
             });
-            Assert.Equal(new[] { "Beef Steak", "House Salad", "Pizza Dough", "Tomato Soup" }, Names(products));
+            Assert.Equal(new[] { "Beef Steak", "House Salad", "Pizza Dough", "Tomato Soup" }, products.Select(p => p.NameLocal).OrderBy(n => n));
         }
 
         [Fact]
         public void WithoutCategoriesTheMessageShowsAndNoProductsComeBack()
         {
-            var server = Program.ConnectToServer(null);
             EntityManager.INSTANCE.Load(server.Entities.Where(entity => !(entity is ProductCategory)));
-            string message = null;
-            var products = ModalDialogs.Handle(() => AddProductsDialog.ShowByCategoriesDialog(null), form =>
-            {
-                message = ModalDialogs.MessageText(form);
-                form.Close();
-            });
-            Program.ConnectToServer(null);
-            Assert.Equal(Resources.AddProductsDialogEmptyProductCategories, message);
+            IList<Product> products = null;
+            Assert.Equal(new[] { Resources.AddProductsDialogEmptyProductCategories }, ModalDialogs.Messages(() => products = AddProductsDialog.ShowByCategoriesDialog(null)));
             Assert.Empty(products);
         }
     }

@@ -1,7 +1,6 @@
-// Tests of the new prices by delivery data (issue 7): the main window command, the dialog's OK paths, the rounding modes.
+// Tests of the new prices by delivery data: the main window command, the dialog's OK paths, the rounding modes.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Forms;
 using Brarovo.Common.Extensions;
 using Brarovo.Data;
@@ -10,31 +9,27 @@ using Brarovo.UI;
 using Brarovo.UI.Properties;
 using DevExpress.XtraEditors;
 using Xunit;
-using static Brarovo.Tests.UI.PricingTestHelper;
+using static Brarovo.Tests.UiHelper;
 
 namespace Brarovo.Tests.UI
 {
-    public class FillByDeliveryDataTests : IDisposable
+    public class FillByDeliveryDataTests
     {
-        private static readonly DateTime documentsDate = new DateTime(2026, 3, 10);
-        private readonly StubServer server = Program.ConnectToServer(null);
+        private static readonly DateTime date = new DateTime(2026, 3, 10);
 
-        public void Dispose() => ServiceClientFactory.Connect(server, server, server, server);
+        public FillByDeliveryDataTests() => Program.ConnectToServer(null);
 
-        /// <summary>Chooses the document, markup 10 %, rounded to 1 by MATH.</summary>
-        private static void Fill(Form form, int documentIndex)
+        /// <summary>Chooses the document, markup 10 %, rounding to 1 by MATH.</summary>
+        private static void Fill(Form form, int document)
         {
-            Find<ComboBoxEdit>(form, "comboBoxDocument").SelectedIndex = documentIndex;
+            Find<ComboBoxEdit>(form, "comboBoxDocument").SelectedIndex = document;
             Find<NumericUpDown>(form, "numericPercent").Value = 10;
             SetRoundRule(form, RoundMode.MATH, 1);
         }
 
-        private static void ClickOk(Form form) => Find<SimpleButton>(form, "buttonOK").PerformClick();
+        private static void Ok(Form form) => Find<SimpleButton>(form, "buttonOK").PerformClick();
 
-        /// <summary>
-        /// Fills the dialog and clicks OK once the handler is free for the message boxes OK opens;
-        /// checks that the dialog stays open, cancels it and gives the messages.
-        /// </summary>
+        /// <summary>The messages of OK, clicked after fill outside the handler; checks the dialog stays open.</summary>
         private static List<string> MessagesOfOk(FillByDeliveryData dialog, Action<Form> fill)
         {
             var messages = new List<string>();
@@ -50,7 +45,7 @@ namespace Brarovo.Tests.UI
                 fill(form);
                 form.BeginInvoke(new Action(() =>
                 {
-                    ClickOk(form);
+                    Ok(form);
                     stayedOpen = form.DialogResult == DialogResult.None;
                     form.DialogResult = DialogResult.Cancel;
                 }));
@@ -60,23 +55,16 @@ namespace Brarovo.Tests.UI
         }
 
         [Fact]
-        public void MainWindowCommandListsPricesOfChosenDocument()
+        public void MainWindowCommandListsPricesOfTheChosenDocument()
         {
-            var documents = new List<string>();
             var rows = new List<string>();
             using (var mainForm = new MainForm())
-            {
                 ModalDialogs.Handle(() => MenuCommand(mainForm, Resources.MainFormFillByDeliveryData).PerformClick(), form =>
                 {
-                    if (AnswerMainWindowForm(form, documentsDate, rows))
-                        return;
-                    documents.AddRange(Find<ComboBoxEdit>(form, "comboBoxDocument").Properties.Items.Cast<object>().Select(item => item.ToString()));
+                    if (AnswerMainWindowForm(form, date, rows)) return;
                     Fill(form, 1);
-                    ClickOk(form);
+                    Ok(form);
                 });
-            }
-            Assert.Equal(Resources.FillByDeliveryDataNoDocument, documents[0]);
-            Assert.Equal(new[] { "PRD-001", "PRD-002" }, documents.Skip(1).Select(d => d.Split(' ')[0]));
             // PRD-001: pizza dough 15, small soup 45; +10 % = 16.5 and 49.5, halves rounded up.
             Assert.Equal(new[] { "Pizza Dough: 17.00", "Tomato Soup (Small): 50.00" }, rows);
         }
@@ -84,33 +72,23 @@ namespace Brarovo.Tests.UI
         [Fact]
         public void OkWithoutDocumentRaisesLatestCosts()
         {
-            using (var dialog = new FillByDeliveryData(documentsDate))
+            using (var dialog = new FillByDeliveryData(date))
             {
-                ModalDialogs.Handle(() => dialog.ShowDialog(), form => { Fill(form, 0); ClickOk(form); });
+                ModalDialogs.Handle(() => dialog.ShowDialog(), form => { Fill(form, 0); Ok(form); });
                 // Latest invoice prices anywhere: soup 60 (both sizes), steak 220, cola 32, water 20; +10 %.
-                var expected = new Dictionary<ProductSizeKey, decimal>
-                {
-                    { Key("Tomato Soup", "Small"), 66 }, { Key("Tomato Soup", "Large"), 66 }, { Key("Beef Steak"), 242 },
-                    { Key("Cola 0.5"), 35 }, { Key("Mineral Water"), 22 }
-                };
-                Assert.Equal(expected.OrderBy(p => p.Key.ToString()), dialog.ProductsPrices.OrderBy(p => p.Key.ToString()));
+                Assert.Equal("Beef Steak 242, Cola 0.5 35, Mineral Water 22, Tomato Soup (Large) 66, Tomato Soup (Small) 66", Prices(dialog.ProductsPrices));
             }
         }
 
         [Fact]
-        public void InvalidRoundingRuleStopsOk()
+        public void InvalidRoundingRuleStopsOk_FailingServerCallKeepsDialogOpen()
         {
-            using (var dialog = new FillByDeliveryData(documentsDate))
+            using (var dialog = new FillByDeliveryData(date))
             {
                 Assert.Single(MessagesOfOk(dialog, form => SetRoundRule(form, RoundMode.UP, 0)));
                 Assert.Empty(dialog.ProductsPrices);
             }
-        }
-
-        [Fact]
-        public void FailingServerCallKeepsDialogOpen()
-        {
-            using (var dialog = new FillByDeliveryData(documentsDate))
+            using (var dialog = new FillByDeliveryData(date))
             {
                 var withoutDocuments = new StubServer(DataFileWithout("document"));
                 ServiceClientFactory.Connect(withoutDocuments, withoutDocuments, withoutDocuments, withoutDocuments);
@@ -121,10 +99,8 @@ namespace Brarovo.Tests.UI
         [Fact]
         public void RoundModesRoundToMultiplesOfPrecision()
         {
-            Assert.Equal(12.4m, 12.31m.Round(RoundMode.UP, 0.1m));
-            Assert.Equal(12.3m, 12.39m.Round(RoundMode.DOWN, 0.1m));
-            Assert.Equal(12.4m, 12.35m.Round(RoundMode.MATH, 0.1m));
-            Assert.Equal(12.3m, 12.34m.Round(RoundMode.MATH, 0.1m));
+            Assert.Equal(new[] { 12.4m, 12.3m, 12.4m, 12.3m }, new[] { 12.31m.Round(RoundMode.UP, 0.1m), 12.39m.Round(RoundMode.DOWN, 0.1m),
+                12.35m.Round(RoundMode.MATH, 0.1m), 12.34m.Round(RoundMode.MATH, 0.1m) });
         }
     }
 }

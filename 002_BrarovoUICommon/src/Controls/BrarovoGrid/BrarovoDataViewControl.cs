@@ -1,4 +1,4 @@
-// A grid control that also holds a tree list and shows one or the other of the same data.
+// A grid control that also holds a tree list (by Id/ParentId) and shows one or the other of the same data.
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -9,10 +9,6 @@ using DevExpress.XtraTreeList.Columns;
 
 namespace Brarovo.UI.Common.Controls.BrarovoGrid
 {
-    /// <summary>
-    /// Shows its DataSource either in the grid's main view or, as a tree by Id/ParentId, in TreeList,
-    /// by DataViewState.
-    /// </summary>
     public class BrarovoDataViewControl : GridControl
     {
         private readonly Control gridHost;
@@ -27,14 +23,8 @@ namespace Brarovo.UI.Common.Controls.BrarovoGrid
             DataViewState = BrarovoDataViewState.GridView;
         }
 
-        /// <summary>
-        /// The tree view of the data.
-        /// </summary>
         public TreeList TreeList { get; private set; }
 
-        /// <summary>
-        /// The view shown.
-        /// </summary>
         public BrarovoDataViewState DataViewState
         {
             get { return dataViewState; }
@@ -46,9 +36,6 @@ namespace Brarovo.UI.Common.Controls.BrarovoGrid
             }
         }
 
-        /// <summary>
-        /// The records, shown by both views.
-        /// </summary>
         public override object DataSource
         {
             get { return base.DataSource; }
@@ -59,9 +46,7 @@ namespace Brarovo.UI.Common.Controls.BrarovoGrid
             }
         }
 
-        /// <summary>
-        /// Gives the tree a column for each column of the grid's main view (by FieldName) not yet in it.
-        /// </summary>
+        /// <summary>Gives the tree a column for each column of the grid's main view (by FieldName) not yet in it.</summary>
         public void InitDataView()
         {
             var view = MainView as GridView;
@@ -94,17 +79,12 @@ namespace Brarovo.UI.Common.Controls.BrarovoGrid
         }
     }
 
-    /// <summary>
-    /// How the images of the data view are laid out.
-    /// </summary>
     public enum BrarovoDataViewImageDirection
     {
         Independent
     }
 
-    /// <summary>
-    /// The maker of the data view's context menu items; the designer sets it, nothing else reads it.
-    /// </summary>
+    /// <summary>The designer sets it; nothing reads it.</summary>
     public class DefaultMenuItemsFactory
     {
     }

@@ -9,9 +9,6 @@ namespace Brarovo.UI.Common.Controls.BrarovoGrid
         public bool AllowCut { get; set; }
         public bool AllowPaste { get; set; }
 
-        /// <summary>
-        /// The record of the row when it is a T, else default.
-        /// </summary>
         public T GetRow<T>(int rowHandle)
         {
             return GetRow(rowHandle) is T row ? row : default(T);

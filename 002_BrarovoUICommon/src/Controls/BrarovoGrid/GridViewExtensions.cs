@@ -7,9 +7,6 @@ namespace Brarovo.UI.Common.Controls.BrarovoGrid
 {
     public static class GridViewExtensions
     {
-        /// <summary>
-        /// The records of the selected rows that are of type T.
-        /// </summary>
         public static IEnumerable<T> GetSelectedRecords<T>(this GridView view)
         {
             return view.GetSelectedRows().Select(view.GetRow).OfType<T>().ToList();

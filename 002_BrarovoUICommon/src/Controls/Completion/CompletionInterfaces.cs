@@ -4,27 +4,17 @@ using Brarovo.Data;
 
 namespace Brarovo.UI.Common.Controls.Completion
 {
-    /// <summary>
-    /// Offers the items that match a typed text.
-    /// </summary>
     public interface ICompletionDataModel
     {
-        /// <summary>
-        /// The items matching the text (all of them for an empty text), in the order to offer them.
-        /// </summary>
+        /// <summary>The items matching the text (all of them for an empty text), in the order to offer them.</summary>
         IList<object> GetItems(string text);
     }
 
-    /// <summary>
-    /// Makes completion models.
-    /// </summary>
     public interface ICompletionModelEngine
     {
         ICompletionDataModel BaseModel();
 
-        /// <summary>
-        /// The base model restricted to products of the given types (null: any type).
-        /// </summary>
+        /// <summary>The base model restricted to products of the given types (null: any type).</summary>
         ICompletionDataModel GetFilteredModel(List<ProductType> productTypes);
     }
 }

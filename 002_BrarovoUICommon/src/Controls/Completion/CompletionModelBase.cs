@@ -1,4 +1,5 @@
-// The common part of the product completion models: filters, matching and order.
+// The common part of the product completion models: over EntityManager's non-deleted products, the
+// items whose text matches and that pass the filters, by the sort order's rank of the product type, then by text.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,11 +8,6 @@ using Brarovo.Framework.Data;
 
 namespace Brarovo.UI.Common.Controls.Completion
 {
-    /// <summary>
-    /// Offers the items built over EntityManager's non-deleted products whose text matches the typed
-    /// text and that pass every hard filter and every enabled soft filter, ordered by the sort order's
-    /// rank of the product type, then by text.
-    /// </summary>
     public abstract class CompletionModelBase<TItem> : ICompletionDataModel
     {
         private readonly List<Predicate<TItem>> filters = new List<Predicate<TItem>>();
@@ -24,20 +20,15 @@ namespace Brarovo.UI.Common.Controls.Completion
             this.matchFromStart = matchFromStart;
         }
 
-        /// <summary>
-        /// A filter that always applies (when enabled); name tells it to the user.
-        /// </summary>
+        /// <summary>Adds the filter when enabled; name tells it to the user.</summary>
         public void AddHardFilter(bool enabled, string name, Predicate<TItem> filter)
         {
             if (enabled) filters.Add(filter);
         }
 
-        /// <summary>
-        /// A filter that applies when enabled; name tells it to the user.
-        /// </summary>
         public void AddSoftFilter(bool enabled, string name, Predicate<TItem> filter)
         {
-            if (enabled) filters.Add(filter);
+            AddHardFilter(enabled, name, filter);
         }
 
         public IList<object> GetItems(string text)
@@ -59,16 +50,11 @@ namespace Brarovo.UI.Common.Controls.Completion
                 : itemText.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0;
         }
 
-        /// <summary>
-        /// The items of one product.
-        /// </summary>
         protected abstract IEnumerable<TItem> CreateItems(Product product);
 
         protected abstract Product ProductOf(TItem item);
 
-        /// <summary>
-        /// The text matched against the typed text.
-        /// </summary>
+        /// <summary>The text matched against the typed text.</summary>
         protected abstract string TextOf(TItem item);
     }
 }

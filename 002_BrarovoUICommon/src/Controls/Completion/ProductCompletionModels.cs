@@ -6,20 +6,10 @@ using Brarovo.Data;
 
 namespace Brarovo.UI.Common.Controls.Completion
 {
-    /// <summary>
-    /// Products by name (containing the typed text).
-    /// </summary>
+    /// <summary>Products by name (containing the typed text).</summary>
     public class ProductCompletionModel : CompletionModelBase<Product>
     {
-        public ProductCompletionModel(ProductType defaultProductType) : base(false)
-        {
-            DefaultProductType = defaultProductType;
-        }
-
-        /// <summary>
-        /// The type of a product created from the completion editor.
-        /// </summary>
-        public ProductType DefaultProductType { get; private set; }
+        public ProductCompletionModel(ProductType defaultProductType) : base(false) { }
 
         public void AddSoftFilter(string name, Predicate<Product> filter)
         {
@@ -32,9 +22,6 @@ namespace Brarovo.UI.Common.Controls.Completion
             return this;
         }
 
-        /// <summary>
-        /// Orders the products by the rank of their type.
-        /// </summary>
         public void AddSortOrder(IProductCompletionModelSortOrder order)
         {
             sortOrder = order;
@@ -45,9 +32,6 @@ namespace Brarovo.UI.Common.Controls.Completion
         protected override string TextOf(Product item) { return item.NameLocal; }
     }
 
-    /// <summary>
-    /// A barcode of a product.
-    /// </summary>
     public class BarcodeCompletionData
     {
         public BarcodeCompletionData(Product product, string barcode)
@@ -60,9 +44,7 @@ namespace Brarovo.UI.Common.Controls.Completion
         public string Barcode { get; private set; }
     }
 
-    /// <summary>
-    /// Products by barcode (starting with the typed text), one item per barcode.
-    /// </summary>
+    /// <summary>Products by barcode (starting with the typed text), one item per barcode.</summary>
     public class BarcodeProductCompletionModel : CompletionModelBase<BarcodeCompletionData>
     {
         public BarcodeProductCompletionModel() : base(true) { }
@@ -76,9 +58,6 @@ namespace Brarovo.UI.Common.Controls.Completion
         protected override string TextOf(BarcodeCompletionData item) { return item.Barcode; }
     }
 
-    /// <summary>
-    /// A product offered by its code.
-    /// </summary>
     public class ProductNumCompletionData
     {
         public ProductNumCompletionData(Product product)
@@ -89,9 +68,7 @@ namespace Brarovo.UI.Common.Controls.Completion
         public Product Product { get; private set; }
     }
 
-    /// <summary>
-    /// Products by product code (starting with the typed text).
-    /// </summary>
+    /// <summary>Products by product code (starting with the typed text).</summary>
     public class ProductNumCompletionModel : CompletionModelBase<ProductNumCompletionData>
     {
         public ProductNumCompletionModel() : base(true) { }
@@ -105,26 +82,12 @@ namespace Brarovo.UI.Common.Controls.Completion
         protected override string TextOf(ProductNumCompletionData item) { return item.Product.Num; }
     }
 
-    /// <summary>
-    /// Makes the completion models.
-    /// </summary>
     public class BrarovoCompletionModels
     {
         public static readonly BrarovoCompletionModels INSTANCE = new BrarovoCompletionModels();
 
-        public ProductCompletionModel CreateProduct(ProductType defaultProductType)
-        {
-            return new ProductCompletionModel(defaultProductType);
-        }
-
-        public BarcodeProductCompletionModel CreateProductBarcode()
-        {
-            return new BarcodeProductCompletionModel();
-        }
-
-        public ProductNumCompletionModel CreateProductCode()
-        {
-            return new ProductNumCompletionModel();
-        }
+        public ProductCompletionModel CreateProduct(ProductType defaultProductType) { return new ProductCompletionModel(defaultProductType); }
+        public BarcodeProductCompletionModel CreateProductBarcode() { return new BarcodeProductCompletionModel(); }
+        public ProductNumCompletionModel CreateProductCode() { return new ProductNumCompletionModel(); }
     }
 }

@@ -1,23 +1,17 @@
 // Helpers that build sequences for filtering: one item as a sequence, a sequence with all descendants.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Brarovo.UI.Common.Controls.Filter
 {
     public static class SequenceExtensions
     {
-        /// <summary>
-        /// A sequence holding just this item.
-        /// </summary>
         public static IEnumerable<T> AsSequence<T>(this T item)
         {
             return new[] { item };
         }
 
-        /// <summary>
-        /// The items followed by all their descendants, at any depth, as given by children.
-        /// </summary>
+        /// <summary>The items, each followed by all its descendants as given by children.</summary>
         public static IEnumerable<T> GetAllRecursively<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>> children)
         {
             foreach (var item in items)

@@ -1,4 +1,4 @@
-// Tree list helpers: nodes by check state.
+// Tree list helpers: nodes, at any depth, by check state.
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -10,9 +10,6 @@ namespace Brarovo.UI.Common.Controls.Tree
 {
     public static class TreeListExtensions
     {
-        /// <summary>
-        /// The nodes of the tree, at any depth, that are in the given check state.
-        /// </summary>
         public static List<TreeListNode> GetNodesByCheckState(this TreeList tree, CheckState state)
         {
             return tree.Nodes.GetAllRecursively(node => node.Nodes).Where(node => node.CheckState == state).ToList();

@@ -1,7 +1,4 @@
-/*
- * Modal form showing the price tags of a date: the user picks a department and sees its tags
- * (number, product name, product code, size and price).
- */
+// Modal form showing the price tags of a date: the user picks a department and sees its tags.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -15,18 +12,12 @@ using Brarovo.UI.Properties;
 
 namespace Brarovo.UI.PrintTemplates.Documents.PriceTag
 {
-    /// <summary>
-    /// Форма ценников.
-    /// </summary>
     public class PriceTagsForm : XtraForm
     {
         private readonly Dictionary<DepartmentEntity, List<DishRecord>> priceTags;
         internal readonly ComboBoxEdit comboDepartments = new ComboBoxEdit { Dock = DockStyle.Top };
         internal readonly GridControl gridControl = new GridControl { Dock = DockStyle.Fill };
 
-        /// <summary>
-        /// Shows the tags of each of the departments; a department without tags shows an empty list.
-        /// </summary>
         public PriceTagsForm(DateTime date, Dictionary<DepartmentEntity, List<DishRecord>> priceTags, List<DepartmentEntity> departments)
         {
             this.priceTags = priceTags;
@@ -60,7 +51,6 @@ namespace Brarovo.UI.PrintTemplates.Documents.PriceTag
             }
         }
 
-        /// <summary>Shows the tags of the department chosen in the combo.</summary>
         private void ShowDepartment()
         {
             List<DishRecord> records;
