@@ -51,7 +51,7 @@ namespace Brarovo.Tests.UI
             using (var control = tab.CreateControl())
             {
                 Assert.True(tab.LoadData(control));
-                // Figures of StubServerTests, with the profit.
+                // From stubs/Server/data.xml: Central 620 + 240 + 272 + 30 sold at 2 × 200 + 3 × 40 + 4 × 35 + 0; Riverside 260 at 2 × 60.
                 Assert.Equal(new[] { "Central Restaurant|1162|660|502", "Riverside Cafe|260|120|140", Resources.PandLReportTotal + "|1422|780|642" },
                     Rows(Find<DataGridView>(control, "gridReport")));
             }
