@@ -48,7 +48,6 @@ namespace Brarovo.UI.Pricing
         {
             if (!roundRulePanel.ValidateControl())
                 return;
-            roundRulePanel.LoadData();
             Model = new PricingOptionsDialogModel
             {
                 RoundRule = roundRulePanel.RoundRule,
