@@ -8,6 +8,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.UI.Common;
+using Brarovo.UI.Common.Controls.Filter;
 using Xunit;
 
 namespace Brarovo.Tests.Common
@@ -38,9 +39,8 @@ namespace Brarovo.Tests.Common
 
         private List<string> ShownNames => Shown.Select(r => r.Name).ToList();
 
-        private TreeNode Node(string name) => Flatten(control.TreeList.Controls.OfType<TreeView>().Single().Nodes).Single(n => n.Text.StartsWith(name + " |"));
-
-        private static IEnumerable<TreeNode> Flatten(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Flatten(n.Nodes)));
+        private TreeNode Node(string name) => control.TreeList.Controls.OfType<TreeView>().Single().Nodes.Cast<TreeNode>()
+            .GetAllRecursively(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text.StartsWith(name + " |"));
 
         [Fact]
         public void LoadData_ShowsCopiesAsTreeWithIconsAndStruckOutDeleted()

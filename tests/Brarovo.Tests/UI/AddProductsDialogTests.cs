@@ -7,12 +7,12 @@ using Brarovo.Data;
 using Brarovo.Framework.Data;
 using Brarovo.Server;
 using Brarovo.UI;
+using Brarovo.UI.Common.Controls.Filter;
 using Brarovo.UI.MenuTemplates;
 using Brarovo.UI.Properties;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
 using Xunit;
 using static Brarovo.Tests.UiHelper;
 
@@ -21,8 +21,6 @@ namespace Brarovo.Tests.UI
     public class AddProductsDialogTests
     {
         private readonly StubServer server = Program.ConnectToServer(null);
-
-        private static IEnumerable<TreeListNode> AllNodes(IEnumerable<TreeListNode> nodes) => nodes.SelectMany(n => new[] { n }.Concat(AllNodes(n.Nodes)));
 
         [Fact]
         public void StartedMainWindowListsProductsOfCheckedGroups_WithSubgroups_TopGroupForNoGroup()
@@ -33,7 +31,7 @@ namespace Brarovo.Tests.UI
                 {
                     if (AnswerMainWindowForm(form, DateTime.Today, rows)) return;
                     var names = new[] { "Kitchen", Resources.AddProductsDialogTopProductGroup };
-                    foreach (var node in AllNodes(Find<TreeList>(form, "treeListGroups").Nodes).Where(n => names.Contains(n.GetValue("NameLocal"))))
+                    foreach (var node in Find<TreeList>(form, "treeListGroups").Nodes.GetAllRecursively(n => n.Nodes).Where(n => names.Contains(n.GetValue("NameLocal"))))
                         node.Checked = true;
                     Find<Button>(form, "buttonOk").PerformClick();
                 });
