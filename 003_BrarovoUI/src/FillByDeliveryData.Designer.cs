@@ -45,7 +45,7 @@ namespace Brarovo.UI
         private void SetData()
         {
             var incomingDocsRecords = ServiceClientFactory.DocumentService.GetIncomingDocumentsRecords(date,
-                date, DocumentType.PRODUCTION_DOCUMENT).CallSync();
+                date, DocumentType.INCOMING_INVOICE).CallSync();
 
             comboBoxDocument.Properties.Items.Clear();
             comboBoxDocument.Properties.Items.Add( Resources.FillByDeliveryDataNoDocument );

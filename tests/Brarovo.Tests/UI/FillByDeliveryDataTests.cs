@@ -65,8 +65,8 @@ namespace Brarovo.Tests.UI
                     Fill(form, 1);
                     Ok(form);
                 });
-            // PRD-001: pizza dough 15, small soup 45; +10 % = 16.5 and 49.5, halves rounded up.
-            Assert.Equal(new[] { "Pizza Dough: 17.00", "Tomato Soup (Small): 50.00" }, rows);
+            // Supplier invoice INV-002, not production document PRD-001: cola 35, water 20; +10 % = 38.5 and 22, halves rounded up.
+            Assert.Equal(new[] { "Cola 0.5: 39.00", "Mineral Water: 22.00" }, rows);
         }
 
         [Fact]
