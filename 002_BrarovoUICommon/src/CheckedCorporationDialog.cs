@@ -3,7 +3,7 @@
  * Cancel buttons. The caller sets AvailableTypes, MultiCheckAllowed, PromptText and
  * IsSelectionNotRequired, shows the form, and after OK reads CheckedEntities. OK is enabled only
  * when an item is checked or no selection is required. This is recomputed every time the list
- * raises SelectionSetChanged.
+ * raises SelectionSetChanged or IsSelectionNotRequired is set.
  */
 using System;
 using System.Collections.Generic;
@@ -22,6 +22,7 @@ namespace Brarovo.UI.Common
         private CheckedCorporationObjectControl checkedCorporationObjectControl;
         private Button buttonOk;
         private Button buttonCancel;
+        private bool isSelectionNotRequired;
 
         #region Public interface
 
@@ -32,8 +33,8 @@ namespace Brarovo.UI.Common
         {
             // Must come first, because UpdateControls reads controls that are created here.
             InitializeComponent();
-            // IsSelectionNotRequired is still false at this point, so OK starts disabled. Setting
-            // the property later takes effect only on the next selection change.
+            // IsSelectionNotRequired is still false at this point, so OK starts disabled until
+            // the property is set or an object is checked.
             UpdateControls();
             if (useSimpleView)
                 checkedCorporationObjectControl.HideInfoColumns();
@@ -81,7 +82,11 @@ namespace Brarovo.UI.Common
         /// <summary>
         /// No object selection required.
         /// </summary>
-        public bool IsSelectionNotRequired { get; set; }
+        public bool IsSelectionNotRequired
+        {
+            get { return isSelectionNotRequired; }
+            set { isSelectionNotRequired = value; UpdateControls(); }
+        }
 
         #endregion
 

@@ -42,7 +42,6 @@ namespace Brarovo.UI.Common
             {
                 loaded = true;
                 LoadData();
-                SelectionSetChanged?.Invoke();
             }
             base.OnVisibleChanged(e);
         }
