@@ -343,15 +343,15 @@ namespace Brarovo.UI.Common
         private void CheckCorporationTree()
         {
             // One non-deleted Corporation record passes the check. Two or more always throw. With
-            // none, it throws when CompanySetup.Corporation is null and otherwise goes on to the
-            // check below.
+            // none, it throws when CompanySetup.Corporation is null or a deleted Corporation record
+            // is loaded beside it.
             var corporationsCount = GetItemsCount<Corporation>();
             if (corporationsCount == 1) return;
 
             if (corporationsCount != 0 || CompanySetup.Corporation == null)
                 throw new BrarovoException(string.Format(Resources.CorporationObjectsControlManyCorporationErrorMask, corporationsCount));
 
-            var deletedCorporations = allRecords.FindAll(rec => rec != null && !rec.Entity.Deleted);
+            var deletedCorporations = allRecords.FindAll(rec => rec != null && rec.Entity is Corporation && rec.Entity.Deleted);
 
             if (deletedCorporations.Count != 0)
                     throw new BrarovoException(string.Format(Resources.CorporationObjectsControlManyCorporationErrorMask, corporationsCount));

@@ -69,6 +69,11 @@ namespace Brarovo.Tests.Common
             control.LoadData();
             Assert.Equal(new[] { "Kitchen store", "Bar store", "Cafe 1", "Legal A", "Chain" }, ShownNames);
 
+            EntityManager.INSTANCE.Load(new PersistedEntity[] { corp, cafe2 });
+            control.AvailableTypes = new List<Type> { typeof(Department) };
+            control.LoadData();
+            Assert.Equal(new[] { "Cafe 2" }, ShownNames);
+
             control.AvailableTypes = null;
             EntityManager.INSTANCE.Load(new PersistedEntity[] { corp, new Corporation(Guid.NewGuid(), Name("Other")) });
             Assert.Contains("2", Assert.Throws<BrarovoException>(() => control.LoadData()).Message);
