@@ -87,7 +87,7 @@ namespace Brarovo.UI.Common
                 task.ContinueWith(t =>
                 {
                     // Passing null skips EndInvoke because action is null; the continuation runs
-                    // whatever the task's outcome is and only marks completion.
+                    // whatever the task's outcome is, and Callback collects the task's exception.
                     Callback(null);
                 });
             // Returns only after the work finishes, the user cancels, or the lock cannot be taken.
@@ -102,9 +102,10 @@ namespace Brarovo.UI.Common
         {
             try
             {
-                // EndInvoke rethrows any exception the action threw, which makes it available to
-                // store below.
+                // EndInvoke rethrows any exception the action threw, and GetResult that of a faulted
+                // or cancelled task, which makes it available to store below.
                 action?.EndInvoke(ar);
+                task?.GetAwaiter().GetResult();
             }
             catch (Exception e)
             {

@@ -33,6 +33,7 @@ namespace Brarovo.Tests.Common
             Assert.True(ModalDialogs.Handle(() => new AsyncActionExecutor(() => ran = true, null).Execute(), f => Assert.Fail("no dialog expected")));
             Assert.True(ran);
             Assert.True(new AsyncActionExecutor(Task.Run(() => Thread.Sleep(50)), null).Execute());
+            Assert.Throws<InvalidOperationException>(() => new AsyncActionExecutor(Task.FromException(new InvalidOperationException()), null).Execute());
             Assert.Throws<InvalidOperationException>(() => new AsyncActionExecutor(() => throw new InvalidOperationException(), null).Execute());
         }
 
