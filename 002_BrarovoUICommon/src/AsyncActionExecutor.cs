@@ -142,10 +142,13 @@ namespace Brarovo.UI.Common
         /// <returns></returns>
         private bool ShowDialog()
         {
-            // Waits up to 500 ms for another executor's dialog to finish. On timeout it returns
-            // false right away while the work started in Execute keeps running.
+            // Waits up to 500 ms for another executor's dialog to finish. On timeout it disposes
+            // the dialog and returns false while the work started in Execute keeps running.
             if (!Monitor.TryEnter(showingLock, WaitForShowinglockReleasedIntervalInMs))
+            {
+                messageBox.Dispose();
                 return false;
+            }
 
             try
             {
