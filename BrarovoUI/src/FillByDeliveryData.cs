@@ -66,9 +66,7 @@ namespace Brarovo.UI
 				return;
             LoadData();
 
-            Guid? incomingDocumentId = comboBoxDocument.EditValue is ComboBoxDocumentItem
-                ? ( comboBoxDocument.EditValue as ComboBoxDocumentItem ).Id
-                : ( Guid? )null;
+            Guid? incomingDocumentId = ( comboBoxDocument.EditValue as ComboBoxDocumentItem )?.Id;
 
             productsPrices.Clear();
             var helper = new AsyncCallHelper<Dictionary<ProductSizeKey, decimal>>();

@@ -34,7 +34,7 @@ namespace Brarovo.UI
 
         public override bool LoadData( UserControl control )
         {
-            var report = (PandLReport)(control);
+            var report = (PandLReport)control;
             report.SetFocus();            
 
             // With the one-argument constructor, isNew stays true, so from and to keep their

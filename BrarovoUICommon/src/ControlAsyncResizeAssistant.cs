@@ -55,7 +55,7 @@ namespace Brarovo.UI.Common
                 {
                     // For example, the first three failures are logged and the fourth and later
                     // ones are only counted.
-                    if (errorsCount < ControlAsyncResizeAssistant.MaxErrorsCountToLog)
+                    if (errorsCount < MaxErrorsCountToLog)
                         LogFactory.Instance.GetLogger(GetType()).Error("Failed to call OnSizeChanged asynchronously", ex);
                     errorsCount++;
                 }

@@ -147,8 +147,7 @@ namespace Brarovo.UI.Common
             {
                 // ToArray returns a new array, so changing the returned array does not change the
                 // control's lists.
-                var result = records.ToArray();
-                return result;
+                return records.ToArray();
             }
         }
 
@@ -161,8 +160,7 @@ namespace Brarovo.UI.Common
             {
                 // Returns a new array of every loaded record, including those hidden by the
                 // current filters.
-                var result = allRecords.ToArray();
-                return result;
+                return allRecords.ToArray();
             }
         }
 
@@ -420,7 +418,7 @@ namespace Brarovo.UI.Common
             // Keeps a record if the record itself or any descendant, found by following ParentId
             // through allRecords, is a department that IsWorkedForCurrentUser. For example, a
             // legal entity with one worked department two levels down stays visible.
-            return rec.AsSequence().GetAllRecursively(r => allRecords.Where(id => r.Id == id.ParentId))
+            return rec.AsSequence().GetAllRecursively(r => allRecords.Where(child => r.Id == child.ParentId))
                 .Select(record => record.Entity).OfType<DepartmentEntity>().Any(department => department.IsWorkedForCurrentUser(ShowDeletedEntities));
         }
 
@@ -565,11 +563,11 @@ namespace Brarovo.UI.Common
             // Points each copy's CEParent at the copy of its parent, so the copies form their own
             // tree. Parents without a mapped copy, such as ancestors added by LoadParents, keep
             // their original reference.
-            foreach (var record in allRecords.Select(rec => rec.Entity).Cast<ICorporatedEntityProps>())
+            foreach (var entity in allRecords.Select(rec => rec.Entity).Cast<ICorporatedEntityProps>())
             {
-                if (record != null && record.CEParent != null && mapObject2Copy.ContainsKey(record.CEParent))
+                if (entity != null && entity.CEParent != null && mapObject2Copy.ContainsKey(entity.CEParent))
                 {
-                    record.CEParent = mapObject2Copy[record.CEParent];
+                    entity.CEParent = mapObject2Copy[entity.CEParent];
                 }
             }
         }
@@ -644,10 +642,10 @@ namespace Brarovo.UI.Common
         /// <summary>
         /// Найти запись в общей куче записей.
         /// </summary>
-        public object Find(Predicate<CorporationControlRecord> predicte)
+        public object Find(Predicate<CorporationControlRecord> predicate)
         {
             // Searches every loaded record, including those the filters hide.
-            return allRecords.Find(predicte);
+            return allRecords.Find(predicate);
         }
 
         public CorporationControlRecord CreateRecord(PersistedEntity entity)

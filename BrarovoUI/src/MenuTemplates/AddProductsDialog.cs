@@ -105,7 +105,7 @@ namespace Brarovo.UI.MenuTemplates
                     return new List<Product>(0);
                 }
 
-                form.categories.Set(allCategories.OrderBy(group => group.NameLocal));
+                form.categories.Set(allCategories.OrderBy(category => category.NameLocal));
                 form.tabControl.SelectedTabPage = form.tabPageSelectCategories;
                 form.tabPageSelectGroup.PageEnabled = false;
                 form.tabPageSelectCategories.PageEnabled = true;

@@ -123,9 +123,9 @@ namespace Brarovo.UI.PriceTags
             // Department.
             result[department] = new List<DishRecord>();
 
-            foreach (var menuChangeRecord in dishRecords)
+            foreach (var menuReportRecord in dishRecords)
             {
-                ProcessPrices(result, menuChangeRecord.Department, menuChangeRecord.ProductSizeKey, menuChangeRecord.Included, menuChangeRecord.Price);
+                ProcessPrices(result, menuReportRecord.Department, menuReportRecord.ProductSizeKey, menuReportRecord.Included, menuReportRecord.Price);
             }
 
             return result;

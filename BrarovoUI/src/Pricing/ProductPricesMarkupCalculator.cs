@@ -52,16 +52,16 @@ namespace Brarovo.UI.Pricing {
         }
         
         private bool GetPricesFromServer(ICollection<DepartmentEntity> departments) {
-            var call = new AsyncCallHelper<Dictionary<DepartmentEntity, Dictionary<ProductSizeKey, decimal>>>();
+            var asyncCall = new AsyncCallHelper<Dictionary<DepartmentEntity, Dictionary<ProductSizeKey, decimal>>>();
             // Products is copied into a HashSet so each key is sent once, and Date.Date sends the
             // calendar day without its time of day.
-            var calcResultCall = ServiceClientFactory.ProductPriceFixedMarkupService.CalculatePricesWithFixedMarkupAndThresholdForDepartments(new HashSet<ProductSizeKey>(Products), departments, Date.Date, PricingOptions.ToPriceMarkupCalculationOptions(), PriceCategory);
+            var call = ServiceClientFactory.ProductPriceFixedMarkupService.CalculatePricesWithFixedMarkupAndThresholdForDepartments(new HashSet<ProductSizeKey>(Products), departments, Date.Date, PricingOptions.ToPriceMarkupCalculationOptions(), PriceCategory);
 
-            // success tells whether call.Value holds a result; only then is it read below.
-            var success = call.Call(calcResultCall);
+            // success tells whether asyncCall.Value holds a result; only then is it read below.
+            var success = asyncCall.Call(call);
 
             if (success) {
-                DepartmentProductsPrices = ReformatCalculatedPrices(call.Value);
+                DepartmentProductsPrices = ReformatCalculatedPrices(asyncCall.Value);
             } else {
                 GuiUtil.ShowErrorMessage(null, Resources.CalculateByMarkupFailedToGetNewPrices, Resources.ErrorMessageCaption);
             }
